@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using NetProtocol;
 using System.Collections.Generic;
 
 /// <summary>

@@ -19,6 +19,7 @@ public class CWhirlpool : MonoBehaviour {
     public void Init()
     {
         Vector3 pos = Main.scenarioManage.GetRandomPos(-1);
+        transform.position = pos;
         // Must run before the first Update, because Rotating uses whirlpool.
         pengzhuang = transform.Find("pengzhuang").GetComponent<CircleCollider2D>();
         whirlpool = transform.Find("Xuanwo");

@@ -263,3 +263,31 @@ public class GlodData
 	public GlodData(){
 	}
 }
+
+public class DiamondData
+{
+	public int id;
+	public int price;
+	public int value;
+	public int giving;
+	public string pic;
+	public DiamondData(){
+	}
+}
+
+public class ExpData
+{
+	public int lv;
+	public int maxExp;
+	public int dropExp;
+	public ExpData(){
+	}
+}
+
+public class NameData
+{
+	public string name;
+	public bool isUse;
+	public NameData(){
+	}
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+/// <summary>
+/// 按下与抬起事件监听，Get 给物体挂上一次
+/// </summary>
+public class EventTriggerListener : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
+{
+    public delegate void VoidDelegate(GameObject go);
+    public VoidDelegate onDown;
+    public VoidDelegate onUp;
+
+    public static EventTriggerListener Get(GameObject go)
+    {
+        EventTriggerListener listener = go.GetComponent<EventTriggerListener>();
+        if (listener == null)
+            listener = go.AddComponent<EventTriggerListener>();
+        return listener;
+    }
+
+    public void OnPointerDown(PointerEventData eventData)
+    {
+        if (onDown != null)
+            onDown(gameObject);
+    }
+
+    public void OnPointerUp(PointerEventData eventData)
+    {
+        if (onUp != null)
+            onUp(gameObject);
+    }
+}
