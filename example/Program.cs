@@ -26,7 +26,8 @@ static class Program
                 UnityEngine.Application.platform = RuntimePlatform.WindowsPlayer;
         }
         BuildScene();
-        EngineHost.Frame();
+        // The opening slide takes about a second; no key reaches a screen before it ends.
+        Frames(1f);
         Print();
         string line;
         while (!EngineHost.quitting && (line = Console.ReadLine()) != null)
@@ -185,7 +186,8 @@ static class Program
     static void Print()
     {
         foreach (Transform child in Children(canvas.transform))
-            PrintTree(child, child.name);
+            if (child.name != "prompt")
+                PrintTree(child, child.name);
         Animator prompt = canvas.transform.Find("prompt").GetComponent<Animator>();
         if (prompt.plays != promptPlays)
             Console.WriteLine("prompt: " + canvas.transform.Find("prompt").GetComponent<Image>().sprite.name);
@@ -201,7 +203,7 @@ static class Program
             Vector3 c = global::Main.camera.transform.position;
             Console.WriteLine("camera: " + c.x.ToString("0.0") + ", " + c.y.ToString("0.0"));
             Console.WriteLine("heading: " + Math.Round(global::Main.mainPlayer.transform.eulerAngles.z) % 360);
-            int planes = 0, pickups = 0, icons = 0;
+            int planes = 0, pickups = 0;
             foreach (GameObject go in EngineHost.roots)
             {
                 if (go.GetComponent<CPlayer>() != null)
@@ -210,10 +212,7 @@ static class Program
             foreach (CDropProps drop in global::Main.scenarioManage.mapDroprops.Values)
                 if (drop != null && Math.Abs(drop.transform.position.x) < 1000)
                     pickups++;
-            foreach (Transform icon in Children(global::Main.uiGame.smallPlaneTra))
-                if (icon.gameObject.activeSelf)
-                    icons++;
-            Console.WriteLine("planes: " + planes + ", pickups: " + pickups + ", minimap: " + icons);
+            Console.WriteLine("planes: " + planes + ", pickups: " + pickups);
         }
         Console.Out.Flush();
     }
@@ -242,10 +241,8 @@ static class Program
         if (t.GetComponent<Button>() != null)
             Console.WriteLine(path + " (button)");
         Image image = t.GetComponent<Image>();
-        if (image != null && image.sprite != null)
-            Console.WriteLine(path + " [" + image.sprite.name + "]" + (image.fillAmount < 1 ? " fill " + image.fillAmount.ToString("0.00") : string.Empty));
-        else if (image != null && image.fillAmount < 1)
-            Console.WriteLine(path + " fill " + image.fillAmount.ToString("0.00"));
+        if (image != null && (image.sprite != null || t.GetComponent<Button>() == null))
+            Console.WriteLine(path + " [" + (image.sprite == null ? "" : image.sprite.name) + "]" + (image.fillAmount < 1 ? " fill " + image.fillAmount.ToString("0.00") : string.Empty));
         foreach (Transform child in Children(t))
             PrintTree(child, path + "/" + child.name);
     }

@@ -23,8 +23,9 @@ namespace UnityEngine
             return ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
-        public override bool Equals(object o) { return this == o as Object; }
-        public override int GetHashCode() { return base.GetHashCode(); }
+        // Lists and sets tell objects apart by reference, destroyed or not.
+        public override bool Equals(object o) { return ReferenceEquals(this, o); }
+        public override int GetHashCode() { return id; }
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {

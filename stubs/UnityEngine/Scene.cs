@@ -215,7 +215,7 @@ namespace UnityEngine
                 Transform parent = go.transform.m_parent;
                 if (parent != null)
                     parent.children.Remove(go.transform);
-                foreach (Component comp in go.components)
+                foreach (Component comp in go.components.ToArray())
                     Destroy(comp);
                 objects.Remove(go);
                 go.destroyed = true;
