@@ -81,8 +81,9 @@ static class Program
         Make("skill");
         Make("effect");
         Make("drop");
-        Make("instructions", Make("pran").transform);
-        Make("tagPos");
+        // The steering rocker and the point it turns about ride with the camera, which follows the plane.
+        Make("instructions", Make("pran", camera.transform).transform);
+        Make("tagPos", camera.transform);
 
         audio = Make("AudioControl").AddComponent<AudioControl>();
         foreach (AudioType type in Enum.GetValues(typeof(AudioType)))

@@ -214,11 +214,22 @@ namespace UnityEngine
         internal abstract Vector2 HalfSize { get; }
         internal virtual bool IsCircle { get { return false; } }
 
+        // Measured once a frame, before the pairs are looked at.
+        internal Rigidbody2D body;
+        Vector3 centre;
+        Vector2 half;
+
+        internal void Measure()
+        {
+            body = attachedRigidbody;
+            centre = transform.position;
+            half = HalfSize;
+        }
+
         internal bool Overlaps(Collider2D other)
         {
-            Vector3 a = transform.position, b = other.transform.position;
-            Vector2 ha = HalfSize, hb = other.HalfSize;
-            float dx = Math.Abs(a.x - b.x), dy = Math.Abs(a.y - b.y);
+            Vector2 ha = half, hb = other.half;
+            float dx = Math.Abs(centre.x - other.centre.x), dy = Math.Abs(centre.y - other.centre.y);
             if (dx > ha.x + hb.x || dy > ha.y + hb.y)
                 return false;
             if (IsCircle && other.IsCircle)
@@ -226,10 +237,10 @@ namespace UnityEngine
             if (!IsCircle && !other.IsCircle)
                 return true;
             // A circle against a box: the box's nearest point within the radius.
-            Collider2D circle = IsCircle ? this : other;
+            float radius = IsCircle ? ha.x : hb.x;
             Vector2 box = IsCircle ? hb : ha;
             float nx = Math.Max(dx - box.x, 0), ny = Math.Max(dy - box.y, 0);
-            return nx * nx + ny * ny <= circle.HalfSize.x * circle.HalfSize.x;
+            return nx * nx + ny * ny <= radius * radius;
         }
     }
 

@@ -135,22 +135,19 @@ namespace UnityEngine
             return c;
         }
 
-        /// <summary>By name among active objects, or by path from a root ("pran/instructions").</summary>
+        /// <summary>By name among active objects, or by a path of names ("pran/instructions"; from a root when it starts with '/').</summary>
         public static GameObject Find(string name)
         {
-            string[] parts = name.Trim('/').Split(new[] { '/' }, 2);
+            string[] parts = name.TrimStart('/').Split(new[] { '/' }, 2);
             foreach (GameObject go in Scene.objects)
             {
-                if (go.destroyed || !go.activeInHierarchy)
+                if (go.destroyed || !go.activeInHierarchy || go.name != parts[0] || (name.StartsWith("/") && go.transform.m_parent != null))
                     continue;
-                if (parts.Length == 1 && go.name == name)
+                if (parts.Length == 1)
                     return go;
-                if (parts.Length == 2 && go.transform.m_parent == null && go.name == parts[0])
-                {
-                    Transform t = go.transform.Find(parts[1]);
-                    if (t != null && t.gameObject.activeInHierarchy)
-                        return t.gameObject;
-                }
+                Transform t = go.transform.Find(parts[1]);
+                if (t != null && t.gameObject.activeInHierarchy)
+                    return t.gameObject;
             }
             return null;
         }

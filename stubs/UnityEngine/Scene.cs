@@ -295,17 +295,16 @@ namespace UnityEngine
         static void Triggers()
         {
             List<Collider2D> live = colliders.FindAll(c => c.enabled && !c.destroyed && c.gameObject.activeInHierarchy);
+            foreach (Collider2D c in live)
+                c.Measure();
             HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
-            List<Collider2D> moving = live.FindAll(c => c.attachedRigidbody != null);
-            HashSet<Collider2D> done = new HashSet<Collider2D>();
+            List<Collider2D> moving = live.FindAll(c => c.body != null);
             foreach (Collider2D a in moving)
             {
-                done.Add(a);
                 foreach (Collider2D b in live)
                 {
-                    if (done.Contains(b) && b.attachedRigidbody != null)
-                        continue;
-                    if (a.attachedRigidbody == b.attachedRigidbody || !a.Overlaps(b))
+                    // A pair of two moving colliders is looked at once, from the one made first.
+                    if ((b.body != null && b.id <= a.id) || a.body == b.body || !a.Overlaps(b))
                         continue;
                     now.Add(a.id < b.id ? (a, b) : (b, a));
                 }
@@ -327,7 +326,7 @@ namespace UnityEngine
         static void TellSide(Collider2D self, Collider2D other, string message)
         {
             TellObject(self.gameObject, other, message);
-            Rigidbody2D rb = self.attachedRigidbody;
+            Rigidbody2D rb = self.body;
             if (rb != null && rb.gameObject != self.gameObject)
                 TellObject(rb.gameObject, other, message);
         }
