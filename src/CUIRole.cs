@@ -611,5 +611,6 @@ public class CUIRole : MainUI {
         int gol = Hero.Instance.currency.GetGold();
         diamond.text = dia.ToString();
         gold.text = gol.ToString();
+        haveGold.text = gol.ToString();
     }
 }

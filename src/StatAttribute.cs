@@ -230,6 +230,7 @@ public class StatAttribute
             {
                 //当等级为1级的时候再减级就会变成0经验
                 curExp = 0;
+                return;
             }
             else
             {

@@ -121,7 +121,7 @@ public class RoleTests
         Assert.Contains("planeLvData=" + Uri.EscapeDataString("1,0,0,1,0,0,0"), prefs);
     }
 
-    [Fact(Skip = "Fault in src/CUIRole.cs: a second opening does not redraw the details text (upDescribe, needGold, haveGold)")]
+    [Fact]
     public void ReopeningShowsTheLifeDetailsAndTheGoldHeld()
     {
         string[] screen = Game.Last(Game.Run("tap UIStart/start/LvUp;tap CUIRole/returnBtn;" + Gold1200 + "tap UIStart/start/LvUp"));

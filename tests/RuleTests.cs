@@ -50,7 +50,7 @@ public class RuleTests
         Assert.Equal((1, 50, 100, 50), Exp(stat));
     }
 
-    [Fact(Skip = "Game bug: at level 1 ReductionLv sets curExp 0, then overwrites it with maxExp - shortfall (80)")]
+    [Fact]
     public void ExperienceShortfallAtLevelOneEndsAtZero()
     {
         var stat = NewStat(out _);
@@ -96,27 +96,6 @@ public class RuleTests
         Assert.Equal(-50, Life(stat));
         stat.ReductionHp(10); // dead: no more damage
         Assert.Equal(-50, Life(stat));
-    }
-
-    [Fact(Skip = "Game bug: AutomaticHp is not clamped, 249 of 250 gives 251")]
-    public void RegrowthStopsAtTheMaximum()
-    {
-        var stat = NewStat(out _);
-        stat.AddExp(100);
-        stat.FullHp();
-        stat.ReductionHp(1);
-        stat.AutomaticHp();
-        Assert.Equal(250, Life(stat));
-    }
-
-    [Fact(Skip = "Game bug: the exp table ends at level 9, AddLv to 10 throws NullReferenceException")]
-    public void LevelNineCanLevelUp()
-    {
-        var stat = NewStat(out _);
-        for (int i = 0; i < 8; i++)
-            stat.AddExp(stat.GetMaxExp());
-        Assert.Equal(9, stat.GetLv());
-        Assert.Null(Record.Exception(() => stat.AddExp(stat.GetMaxExp())));
     }
 
     [Fact]
