@@ -213,7 +213,12 @@ static class Program
             foreach (CDropProps drop in global::Main.scenarioManage.mapDroprops.Values)
                 if (drop != null && Math.Abs(drop.transform.position.x) < 1000)
                     pickups++;
-            Console.WriteLine("planes: " + planes + ", pickups: " + pickups);
+            Console.WriteLine("planes: " + planes + ", pickups: " + pickups + ", shots: " + GameObject.Find("skill").transform.childCount);
+            List<string> whirlpools = new List<string>();
+            foreach (GameObject go in EngineHost.roots)
+                if (go.GetComponent<CWhirlpool>() != null)
+                    whirlpools.Add(go.transform.position.x.ToString("0") + "," + go.transform.position.y.ToString("0") + " turned " + Math.Round(go.transform.Find("Xuanwo").eulerAngles.z));
+            Console.WriteLine("whirlpools: " + string.Join("; ", whirlpools));
         }
         Console.Out.Flush();
     }

@@ -24,6 +24,8 @@ namespace UnityEngine
         internal static List<Collider2D> colliders = new List<Collider2D>();
         internal static List<Invocation> invokes = new List<Invocation>();
         internal static List<Object> destroyQueue = new List<Object>();
+        // Pointer events from the host, run after the Updates as Unity's event system does.
+        internal static List<Action> pointerEvents = new List<Action>();
         static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
         static Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
@@ -260,6 +262,9 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in behaviours.ToArray())
                 if (mb.started && Runs(mb))
                     Send(mb, "Update");
+            foreach (Action pointerEvent in pointerEvents.ToArray())
+                pointerEvent();
+            pointerEvents.Clear();
             RunInvokes();
             foreach (Object o in destroyQueue.ToArray())
                 Destroy(o);
@@ -379,41 +384,46 @@ namespace UnityEngine
         public static void HoldKey(KeyCode key) { Input.Hold(key); }
         public static void ReleaseKey(KeyCode key) { Input.Release(key); }
 
-        /// <summary>A click on a UI object: Button, Toggle, and pointer click handlers. False if it is not active.</summary>
+        /// <summary>
+        /// A click on a UI object (Button, Toggle, pointer click handlers), given in the next frame.
+        /// False if the object is not active.
+        /// </summary>
         public static bool Click(GameObject go)
         {
-            if (go == null || !go.activeInHierarchy)
-                return false;
-            foreach (Component c in go.components.ToArray())
+            return Pointer(go, c =>
             {
                 Selectable s = c as Selectable;
                 if (s != null && (!s.enabled || !s.interactable))
-                    continue;
+                    return;
                 if (c is Button)
                     ((Button)c).onClick.Invoke();
                 if (c is Toggle)
                     ((Toggle)c).isOn = !((Toggle)c).isOn;
                 if (c is IPointerClickHandler)
                     ((IPointerClickHandler)c).OnPointerClick(new PointerEventData());
-            }
-            return true;
+            });
         }
 
         public static bool PointerDown(GameObject go)
         {
-            if (go == null || !go.activeInHierarchy)
-                return false;
-            foreach (IPointerDownHandler h in go.components.FindAll(c => c is IPointerDownHandler))
-                h.OnPointerDown(new PointerEventData());
-            return true;
+            return Pointer(go, c => { if (c is IPointerDownHandler) ((IPointerDownHandler)c).OnPointerDown(new PointerEventData()); });
         }
 
         public static bool PointerUp(GameObject go)
         {
+            return Pointer(go, c => { if (c is IPointerUpHandler) ((IPointerUpHandler)c).OnPointerUp(new PointerEventData()); });
+        }
+
+        static bool Pointer(GameObject go, Action<Component> handle)
+        {
             if (go == null || !go.activeInHierarchy)
                 return false;
-            foreach (IPointerUpHandler h in go.components.FindAll(c => c is IPointerUpHandler))
-                h.OnPointerUp(new PointerEventData());
+            Scene.pointerEvents.Add(() =>
+            {
+                foreach (Component c in go.components.ToArray())
+                    if (!c.destroyed)
+                        handle(c);
+            });
             return true;
         }
     }
