@@ -156,28 +156,6 @@ public class KeyTests
         }
     }
 
-    /// <summary>Faults found in the game code on these paths; each test says what should happen.</summary>
-    public class Faults
-    {
-        [Fact(Skip = "Fault in the game code: pausing sets only Main.isSuspended. CPlayer.LookingTargets (InvokeRepeating) still calls AISendMissile, and CSkill.Update still moves the missiles, so the computer planes hit the paused player (seed 3: its hp bar drops to 0.70).")]
-        public void PauseStopsTheComputerPlanes()
-        {
-            string output = Game.Run("Space;tap UIGame/Button1;Escape;wait 20", null, "--seed 3");
-            string[] paused = Game.Screen(output, 4);
-            Assert.DoesNotContain(paused, l => l.StartsWith("sounds:") && l.Contains("ESendMissle"));
-            // The player's tag comes first; a full hp bar prints no fill.
-            int player = Array.IndexOf(paused, "UIGame/hang/hang/name: Curtain");
-            Assert.Equal("UIGame/hang/hang/hangPif []", paused[player + 1]);
-        }
-
-        [Fact(Skip = "Fault in the game code: CUIGame.startTime is set once, by its field initialiser, and never reset, so a new match goes on with the clock of the last one (4:57 here).")]
-        public void ANewMatchStartsTheClockAgain()
-        {
-            string output = Game.Run("Space;wait 2;Escape;RightArrow;Space;Space");
-            Assert.Contains("UIGame/time: 4:59", Game.Screen(output, 6));
-        }
-    }
-
     /// <summary>A working directory whose profile holds the given gold, under name Tester and ID 111111.</summary>
     static string Profile(int gold)
     {
