@@ -283,4 +283,30 @@ public class RuleTests
             Main.mainPlayer = mainPlayer;
         }
     }
+
+    [Fact]
+    public void AdsReachTheActivityOnAndroidAndOnlyLogElsewhere()
+    {
+        GameObject go = new GameObject();
+        MyAPI api = go.AddComponent<MyAPI>();
+        api.androidAdmobApi = go.AddComponent<AndroidAdmobAPI>();
+        AndroidAdmobAPI.activity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
+        System.IO.TextWriter stdout = System.Console.Out;
+        System.IO.StringWriter printed = new System.IO.StringWriter();
+        System.Console.SetOut(printed);
+        try
+        {
+            UnityEngine.Application.platform = RuntimePlatform.Android;
+            api.ShowInterstitial();
+            api.ShowBanner();
+            UnityEngine.Application.platform = RuntimePlatform.WindowsPlayer;
+            api.ShowInterstitial();
+            api.ShowBanner();
+        }
+        finally
+        {
+            System.Console.SetOut(stdout);
+        }
+        Assert.Equal("activity: showInterstitialToPlay\nactivity: showBannerToBottom\n", printed.ToString().Replace("\r", ""));
+    }
 }
