@@ -1,0 +1,315 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using Xunit;
+
+// The match, played through the example: loading, the screen, flying, firing, pause, whirlpools and
+// the two buttons. Runs are deterministic for a seed; each test names the seed whose match shows
+// its job cleanly (the player not eating a missile pickup, not bounced, not dying, and so on).
+// The player's plane flies 20 units a second; a command other than wait runs 0.1 s (5 frames).
+public class MatchTests
+{
+    const string Start = "tap UIStart/start/start";
+
+    static string[] S(string output, int block) => Game.Screen(output, block);
+
+    static string Value(string[] screen, string path)
+    {
+        return screen.Single(l => l.StartsWith(path + ": ")).Substring(path.Length + 2);
+    }
+
+    static (float x, float y) Camera(string[] screen)
+    {
+        string[] xy = Value(screen, "camera").Split(',');
+        return (float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));
+    }
+
+    static float Moved(string[] from, string[] to)
+    {
+        (float x0, float y0) = Camera(from);
+        (float x1, float y1) = Camera(to);
+        return (float)Math.Sqrt((x1 - x0) * (x1 - x0) + (y1 - y0) * (y1 - y0));
+    }
+
+    static int Heading(string[] screen) => int.Parse(Value(screen, "heading"));
+
+    /// <summary>Degrees from a to b, counterclockwise, in -180..180.</summary>
+    static int Turn(int a, int b) => ((b - a) % 360 + 540) % 360 - 180;
+
+    /// <summary>planes, pickups and shots from "planes: N, pickups: N, shots: N".</summary>
+    static int Count(string[] screen, string what)
+    {
+        string line = screen.Single(l => l.StartsWith("planes: "));
+        string part = line.Split(", ").Single(p => p.StartsWith(what + ": "));
+        return int.Parse(part.Substring(what.Length + 2));
+    }
+
+    /// <summary>A bar's fill; a full bar prints no fill.</summary>
+    static float Fill(string[] screen, string path)
+    {
+        string line = screen.Single(l => l.StartsWith(path + " ["));
+        int i = line.IndexOf(" fill ");
+        return i < 0 ? 1f : float.Parse(line.Substring(i + 6), CultureInfo.InvariantCulture);
+    }
+
+    static List<(float x, float y, int turned)> Whirlpools(string[] screen)
+    {
+        return Value(screen, "whirlpools").Split("; ").Select(w =>
+        {
+            string[] p = w.Split(' ');
+            string[] xy = p[0].Split(',');
+            return (float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), int.Parse(p[2]));
+        }).ToList();
+    }
+
+    static string[] Plates(string[] screen) => screen.Where(l => l.StartsWith("UIGame/hang/hang/name: ")).ToArray();
+    static string[] Icons(string[] screen) => screen.Where(l => l.StartsWith("UIGame/smallMap/smallPlane ")).ToArray();
+    static string Sounds(string[] screen) => screen.FirstOrDefault(l => l.StartsWith("sounds: ")) ?? string.Empty;
+
+    const string NoMissiles = "UIGame/promptParent/upgrade: <color=red>MissleInsufficient</color>";
+
+    [Fact]
+    public void StartShowsLevelMissilesNamePlatesMinimapAndBattleMusic()
+    {
+        string output = Game.Run(Start + ";wait 1", null, "--seed 18");
+        string[] screen = S(output, 1);
+        Assert.Contains("UIGame/lv: 1", screen);
+        Assert.Contains("UIGame/exp [] fill 0.00", screen);
+        Assert.Contains("UIGame/count: 5", screen);
+        Assert.Contains("UIGame/combo: 0", screen);
+        Assert.Contains("UIGame/ranking/myName: Curtain", screen);
+        Assert.Contains("UIGame/ranking/myName/exp: 0", screen);
+        Assert.Contains("UIGame/ranking/myName/ranking: 1", screen);
+        Assert.Contains("UIGame/time: 4:59", screen);
+        Assert.Contains("UIGame/time: 4:58", S(output, 2));
+        Assert.Contains("music: Eback2 volume 0.4", screen);
+        Assert.Equal(12, Count(screen, "planes"));
+
+        // Twelve plates with twelve names, the player's first and the only one with life icons.
+        string[] plates = Plates(screen);
+        Assert.Equal(12, plates.Distinct().Count());
+        Assert.Equal("UIGame/hang/hang/name: Curtain", plates[0]);
+        int player = Array.IndexOf(screen, plates[0]);
+        Assert.Equal(new[] { "UIGame/hang/hang/life/life1 []", "UIGame/hang/hang/life/life2 []", "UIGame/hang/hang/life/life3 []" },
+            screen.Where(l => l.StartsWith("UIGame/hang/hang/life/")).ToArray());
+        Assert.Equal("UIGame/hang/hang/life/life1 []", screen[player + 2]);
+
+        string[] icons = Icons(screen);
+        Assert.Equal(12, icons.Length);
+        Assert.Equal("UIGame/smallMap/smallPlane [Lv]", icons[0]);
+        Assert.All(icons.Skip(1), i => Assert.Equal("UIGame/smallMap/smallPlane []", i));
+    }
+
+    [Fact]
+    public void PlaneFliesAndTurnsWithTheStickAndTheArrowKeys()
+    {
+        string output = Game.Run(Start + ";wait 1;stick 90;wait 1;wait 1;stick end;"
+            + "hold LeftArrow;wait 0.5;release LeftArrow;wait 1.5;wait 1;"
+            + "hold RightArrow;wait 0.2;release RightArrow;wait 1.5;wait 1", null, "--seed 18");
+        // Straight up (heading 0) at 20 a second, the camera on the plane.
+        (float x1, float y1) = Camera(S(output, 1));
+        (float x2, float y2) = Camera(S(output, 2));
+        Assert.Equal(0, Heading(S(output, 2)));
+        Assert.Equal(x1, x2, 1);
+        Assert.Equal(20f, y2 - y1, 1);
+
+        // The stick to the right (90 clockwise from up) turns it to heading 270, and it flies right.
+        Assert.InRange(Turn(270, Heading(S(output, 5))), -2, 2);
+        Assert.Equal(20f, Moved(S(output, 4), S(output, 5)), 0);
+        Assert.True(Camera(S(output, 5)).x - Camera(S(output, 4)).x > 19);
+
+        // LeftArrow held for 30 frames turns it 90 counterclockwise, and it stays there once released.
+        int before = Heading(S(output, 6));
+        Assert.InRange(Turn(before, Heading(S(output, 10))), 86, 92);
+        Assert.InRange(Turn(before, Heading(S(output, 11))), 88, 92);
+        // RightArrow held for 15 frames turns it 45 clockwise.
+        before = Heading(S(output, 11));
+        Assert.InRange(Turn(before, Heading(S(output, 15))), -48, -42);
+        Assert.InRange(Turn(before, Heading(S(output, 16))), -47, -43);
+        Assert.Equal(20f, Moved(S(output, 15), S(output, 16)), 0);
+    }
+
+    [Fact]
+    public void SpeedButtonFliesTwoAndAHalfTimesFasterUntilTheBarRunsOut()
+    {
+        string output = Game.Run(Start + ";press UIGame/speed;wait 1;release UIGame/speed;wait 1;"
+            + "press UIGame/speed;wait 1;wait 2;wait 1", null, "--seed 29");
+        const string bar = "UIGame/speed/speedArticle";
+        Assert.Equal(1f, Fill(S(output, 1), bar));
+        // Held: 50 a second while the bar drains over 3 s.
+        Assert.Equal(50f, Moved(S(output, 2), S(output, 3)), 1);
+        Assert.Equal(1.92f / 3, Fill(S(output, 3), bar), 2);
+        // Released: 20 a second again, and the bar fills back.
+        Assert.Equal(20f, Moved(S(output, 4), S(output, 5)), 1);
+        Assert.True(Fill(S(output, 5), bar) > Fill(S(output, 4), bar) + 0.3f);
+        // Held until the bar is empty: the prompt, and the speed drops back though it is still held.
+        Assert.Equal(50f, Moved(S(output, 6), S(output, 7)), 1);
+        Assert.Contains("UIGame/promptParent/upgrade: <color=red>UnableToAccelerate</color>", S(output, 8));
+        Assert.True(Fill(S(output, 8), bar) < 0.05f);
+        Assert.Equal(20f, Moved(S(output, 8), S(output, 9)), 1);
+        Assert.DoesNotContain(S(output, 9), l => l.Contains("UnableToAccelerate"));
+    }
+
+    [Fact]
+    public void PlanesFireABulletEachSecondAndPropsFiresMissiles()
+    {
+        string output = Game.Run(Start + ";wait 0.92;wait 0.02;tap UIGame/props;tap UIGame/props;"
+            + "wait 0.3;tap UIGame/props;wait 0.3;tap UIGame/props;wait 0.3;tap UIGame/props;wait 0.3;tap UIGame/props;"
+            + "wait 0.3;tap UIGame/props;hold LeftArrow;wait 17.6;wait 0.2", null, "--seed 14");
+        // The twelve planes fire as the match starts and again, all in one frame, a second later.
+        Assert.Equal(12, Count(S(output, 1), "shots"));
+        Assert.True(Count(S(output, 2), "shots") <= 12);
+        Assert.Equal(12, Count(S(output, 3), "shots") - Count(S(output, 2), "shots"));
+
+        Assert.Contains("UIGame/count: 4", S(output, 4));
+        Assert.Contains("ESendMissle", Sounds(S(output, 4)));
+        // 0.1 s later, within the cooldown: nothing.
+        Assert.Contains("UIGame/count: 4", S(output, 5));
+        Assert.DoesNotContain("ESendMissle", Sounds(S(output, 5)));
+        Assert.DoesNotContain(NoMissiles, S(output, 5));
+        Assert.Contains("UIGame/count: 3", S(output, 7));
+        Assert.Contains("UIGame/count: 0", S(output, 13));
+        Assert.Contains(NoMissiles, S(output, 15));
+        Assert.Contains("UIGame/count: 0", S(output, 15));
+
+        // The bar shows the missile growing back (circling to stay alive: the life icons stay),
+        // and 20 s after the first shot there is one.
+        Assert.Contains("UIGame/hang/hang/life/life3 []", S(output, 17));
+        Assert.Contains("UIGame/count: 0", S(output, 17));
+        Assert.Equal(0.99f, Fill(S(output, 17), "UIGame/props/missleBar"), 2);
+        Assert.Contains("UIGame/count: 1", S(output, 18));
+        Assert.True(Fill(S(output, 18), "UIGame/props/missleBar") < 0.05f);
+    }
+
+    [Fact]
+    public void ComputerPlanesFireAtTheirTargetsEveryThreeSeconds()
+    {
+        // Frames: the planes fire bullets at 1.0, 2.0, ... s after the match starts, and look for a
+        // target on whole seconds too. Blocks 2/3 are the frames before and at 4 s, 5/6 at 5 s,
+        // 8/9 at 6 s, 11/12 at 7 s.
+        string output = Game.Run(Start + ";wait 3.92;wait 0.02;wait 0.96;wait 0.02;wait 0.02;wait 0.96;wait 0.02;wait 0.02;"
+            + "wait 0.96;wait 0.02;wait 0.02", null, "--seed 37");
+        int Fired(int block) => Count(S(output, block), "shots") - Count(S(output, block - 1), "shots");
+        // At 4 s and again at 7 s more shots than the twelve bullets: computer planes fire missiles and
+        // a scattering missile (the player fires none).
+        Assert.True(Fired(3) > 12);
+        Assert.Contains("ESendMissle1", Sounds(S(output, 3)));
+        Assert.True(Fired(12) > 12);
+        Assert.Contains("ESendMissle1", Sounds(S(output, 12)));
+        // Not at 5 s and 6 s.
+        Assert.True(Fired(6) <= 12);
+        Assert.True(Fired(9) <= 12);
+        Assert.DoesNotContain("ESendMissle1", Sounds(S(output, 6)) + Sounds(S(output, 9)));
+        Assert.Equal(12, Count(S(output, 12), "planes"));
+    }
+
+    [Fact]
+    public void PauseFreezesTheMatchContinueResumesReturnEndsIt()
+    {
+        string output = Game.Run(Start + ";wait 1;tap UIGame/backBtn;wait 1;tap UIGame/suspended/continueBtn;wait 1;"
+            + "tap UIGame/backBtn;tap UIGame/suspended/returnBtn;" + Start, null, "--seed 18");
+        string[] paused = S(output, 3), later = S(output, 4);
+        Assert.Contains("UIGame/suspended/continueBtn (button)", paused);
+        Assert.Contains("UIGame/suspended/returnBtn (button)", paused);
+        Assert.Equal(Value(paused, "UIGame/time"), Value(later, "UIGame/time"));
+        Assert.Equal(Camera(paused), Camera(later));
+        Assert.Equal(Heading(paused), Heading(later));
+
+        Assert.DoesNotContain("UIGame/suspended/continueBtn (button)", S(output, 5));
+        Assert.Equal("4:57", Value(S(output, 6), "UIGame/time"));
+        Assert.Equal(20f, Moved(S(output, 5), S(output, 6)), 1);
+
+        // returnBtn: the start screen and the menu music.
+        string[] start = S(output, 8);
+        Assert.Contains("UIStart/start/start (button)", start);
+        Assert.DoesNotContain(start, l => l.StartsWith("UIGame/") || l.StartsWith("camera: "));
+        Assert.Contains("music: Eback1 volume 1", start);
+
+        // A later match: twelve new planes with other names, and the pickups laid out again.
+        string[] first = S(output, 7), next = S(output, 9);
+        Assert.Equal(12, Count(next, "planes"));
+        Assert.Equal(12, Plates(next).Length);
+        Assert.Equal("UIGame/hang/hang/name: Curtain", Plates(next)[0]);
+        Assert.Empty(Plates(next).Skip(1).Intersect(Plates(first).Skip(1)));
+        Assert.Equal(12, Icons(next).Length);
+        Assert.True(Count(first, "pickups") < 240);
+        Assert.True(Count(next, "pickups") >= 245);
+        Assert.Contains("music: Eback2 volume 0.4", next);
+    }
+
+    [Fact]
+    public void FiveWhirlpoolsSpinApartAndMoveEveryTwentySeconds()
+    {
+        string output = Game.Run(Start + ";wait 1;wait 18.8;wait 0.2", null, "--seed 18");
+        var a = Whirlpools(S(output, 1));
+        var b = Whirlpools(S(output, 2));
+        Assert.Equal(5, a.Count);
+        for (int i = 0; i < 5; i++)
+            for (int j = i + 1; j < 5; j++)
+                Assert.True(Math.Abs(a[i].x - a[j].x) + Math.Abs(a[i].y - a[j].y) > 6, "whirlpools " + i + " and " + j + " overlap");
+        // One degree a frame.
+        Assert.All(Enumerable.Range(0, 5), i => Assert.Equal((a[i].turned + 50) % 360, b[i].turned));
+        // Still in place at 19.9 s, all somewhere else at 20.1 s.
+        var c = Whirlpools(S(output, 3));
+        var d = Whirlpools(S(output, 4));
+        Assert.Equal(a.Select(w => (w.x, w.y)), c.Select(w => (w.x, w.y)));
+        Assert.All(Enumerable.Range(0, 5), i => Assert.NotEqual((c[i].x, c[i].y), (d[i].x, d[i].y)));
+        Assert.Equal(5, d.Distinct().Count());
+    }
+
+    [Fact]
+    public void Button1RemovesThePickupsAndButton2TheOtherPlanesPlatesAndIcons()
+    {
+        string output = Game.Run(Start + ";tap UIGame/Button1;tap UIGame/Button2;wait 1", null, "--seed 18");
+        Assert.Equal(249, Count(S(output, 1), "pickups"));
+        Assert.Equal(0, Count(S(output, 2), "pickups"));
+        Assert.Equal(12, Count(S(output, 2), "planes"));
+        Assert.Equal(12, Plates(S(output, 2)).Length);
+
+        string[] alone = S(output, 3);
+        Assert.Equal(1, Count(alone, "planes"));
+        Assert.Empty(Plates(alone));
+        Assert.DoesNotContain(alone, l => l.StartsWith("UIGame/hang/"));
+        Assert.Empty(Icons(alone));
+        // The player's plane flies on.
+        Assert.Equal(20f, Moved(alone, S(output, 4)), 1);
+    }
+
+    /// <summary>Faults found in the game code and the stand-in on these paths; each test says what should happen.</summary>
+    public class Faults
+    {
+        [Fact(Skip = "Fault in the game code: pausing sets only Main.isSuspended. CDropProps.Update still flies pickups to the planes, which eat them (scores, ranks and pickups change), CSkill.Update still moves the shots, CWhirlpool.Update and its InvokeRepeating still spin and move the whirlpools, and CPlayer.LookingTargets (InvokeRepeating) still fires missiles.")]
+        public void PauseFreezesPickupsScoresShotsAndWhirlpools()
+        {
+            string output = Game.Run(Start + ";wait 1;tap UIGame/backBtn;wait 1", null, "--seed 18");
+            string[] paused = S(output, 3).Where(l => l.Length > 0 && !l.StartsWith("sounds: ")).ToArray();
+            string[] later = S(output, 4).Where(l => l.Length > 0 && !l.StartsWith("sounds: ")).ToArray();
+            Assert.Equal(paused, later);
+        }
+
+        [Fact(Skip = "Fault in the game code: CUIGame.startTime is set once, by its field initialiser, and never reset, so a later match goes on with the clock of the last one (4:57 here).")]
+        public void ALaterMatchStartsTheClockAgain()
+        {
+            string output = Game.Run(Start + ";wait 2;tap UIGame/backBtn;tap UIGame/suspended/returnBtn;" + Start, null, "--seed 18");
+            Assert.Contains("UIGame/time: 4:59", S(output, 5));
+        }
+
+        [Fact(Skip = "Fault in the game code, src/CUIGame.cs RefreshRanking: it sizes its arrays once, on its first call, from the planes loaded so far, and always shows five rows. If nobody scored in the first match (Button1 at once), the first call comes while the next match loads its first plane: IndexOutOfRangeException in LoadAll. In the stand-in the exception escapes the click (stubs/UnityEngine/Scene.cs Frame runs pointer events without the try/catch that messages get) and ends the example; in Unity it would be logged and the match would load only the player's plane.")]
+        public void ALaterMatchLoadsAfterButton1EmptiedTheMap()
+        {
+            string output = Game.Run(Start + ";tap UIGame/Button1;tap UIGame/backBtn;tap UIGame/suspended/returnBtn;" + Start, null, "--seed 18");
+            Assert.Contains(S(output, 5), l => l.StartsWith("planes: 12, "));
+            Assert.True(Count(S(output, 5), "pickups") >= 245);
+        }
+
+        [Fact(Skip = "Fault in the game code: Button2 (CUIGame.ClerPlayer) clears the other planes but leaves them in ScenarioManage.mapPlayer with statAttribute null, so CUIGame.GetMyRanking throws NullReferenceException each time the player eats experience (StatAttribute.AddExp), and CPlayer.OnDropProps stops before the pickup sound; RefreshRanking never runs.")]
+        public void EatingAfterButton2StillPlaysTheSound()
+        {
+            string output = Game.Run(Start + ";tap UIGame/Button2;wait 1", null, "--seed 37");
+            string[] screen = S(output, 3);
+            Assert.NotEqual(Value(S(output, 2), "UIGame/ranking/myName/exp"), Value(screen, "UIGame/ranking/myName/exp"));
+            Assert.Contains("EExp", Sounds(screen));
+        }
+    }
+}
