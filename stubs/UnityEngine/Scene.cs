@@ -421,8 +421,18 @@ namespace UnityEngine
             Scene.pointerEvents.Add(() =>
             {
                 foreach (Component c in go.components.ToArray())
-                    if (!c.destroyed)
-                        handle(c);
+                {
+                    try
+                    {
+                        if (!c.destroyed)
+                            handle(c);
+                    }
+                    catch (Exception e)
+                    {
+                        // As with messages, the error is logged and the frame goes on.
+                        Debug.LogError(e);
+                    }
+                }
             });
             return true;
         }
