@@ -275,5 +275,4 @@ public class MatchTests
         // The player's plane flies on.
         Assert.Equal(20f, Moved(alone, S(output, 4)), 1);
     }
-
 }
