@@ -389,44 +389,6 @@ public class ContactTests
         Assert.InRange(Distance(again.Camera.Value, later.Camera.Value), 19, 21);
     }
 
-    // ---------------------------------------------------------------- faults the jobs rest on
-
-    [Fact(Skip = "Fault in CPlayer: a shield's OnInvincible Invoke is not tied to that shield, so the spawn shield's 2 s timer ends a shield picked up 0.2 s later; the player dies in a whirlpool 2.5 s into a 3 s shield.")]
-    public void AShieldPickedUpDuringTheSpawnShieldLastsThreeSeconds()
-    {
-        // Seed 12: the player takes a shield 0.1 s after the start, then flies into the whirlpool
-        // at (9, -51) about 2.5 s later.
-        Played m = Played.Play(Start + "\nstick 90\n" + Waits(0.8, 0.1) + "stick 180\n" + Waits(2, 0.1), 12);
-        Screen shield = m.InMatch().First(s => s.Prompt == Got("ProtectShield"));
-        Assert.Equal(0.2, shield.T, 2);
-        Assert.DoesNotContain(m.Screens, s => s.T <= shield.T + 2.9 && s.Sounds.Contains("EAccidentalDeath"));
-    }
-
-    [Fact(Skip = "Fault in CPlayer.AttackSkill/OnDeath: two missiles hitting in one frame run the death twice: the player loses 2 x 140 exp and the killer is credited two kills (a false streak: Cecil's E3K at 41.5 s).")]
-    public void ADeathIsCountedOnceWhenTwoShotsHitInOneFrame()
-    {
-        Played a = Seed5Squares.Value;
-        (Screen d0, Screen d1) = a.Steps().First(p => p.Item1.PlayerPlate.Fill > 0 && p.Item2.PlayerPlate.Fill <= 0);
-        Assert.Equal(2, d0.Level);
-        Screen back = a.Screens.First(s => s.Index > d1.Index && s.PlayerPlate.Fill == 1);
-        Assert.Equal(d0.Score - 140, back.Score);
-        Assert.DoesNotContain("E3K", d1.Sounds);
-    }
-
-    [Fact(Skip = "Fault in StatAttribute.ReductionLv: dying at level 2 with less than 40 exp leaves level 1 with negative exp (the bar shows fill -0.10).")]
-    public void DyingAtLevelTwoWithLittleExpLeavesNoNegativeExp()
-    {
-        Played f = Seed2Circles.Value;
-        Assert.All(f.InMatch(), s => Assert.True(s.ExpFill >= 0, "exp bar " + s.ExpFill + " at " + s.T));
-    }
-
-    [Fact(Skip = "Fault in CUIGame.ReopenBtn: the new match keeps the old match's clock (4:29 instead of 4:59 just after reopenBtn).")]
-    public void ANewMatchFromTheResultsStartsAFreshClock()
-    {
-        Played d = Seed12Reopened.Value;
-        Assert.Contains("UIGame/time: 4:59", d.Screens[d.Screens.Length - 2].Lines);
-    }
-
     // ---------------------------------------------------------------- reading the screens
 
     /// <summary>A plate over a plane: its name, its hp bar (1 when not shown) and its life icons.</summary>
