@@ -207,8 +207,12 @@ static class Program
             int planes = 0, pickups = 0;
             foreach (GameObject go in EngineHost.roots)
             {
-                if (go.GetComponent<CPlayer>() != null)
-                    planes++;
+                CPlayer plane = go.GetComponent<CPlayer>();
+                if (plane == null)
+                    continue;
+                planes++;
+                if (plane != global::Main.mainPlayer)
+                    Console.WriteLine("plane " + plane.m_name + ": " + go.transform.position.x.ToString("0.0") + ", " + go.transform.position.y.ToString("0.0") + " heading " + Math.Round(go.transform.eulerAngles.z) % 360);
             }
             foreach (CDropProps drop in global::Main.scenarioManage.mapDroprops.Values)
                 if (drop != null && Math.Abs(drop.transform.position.x) < 1000)

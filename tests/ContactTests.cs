@@ -389,6 +389,34 @@ public class ContactTests
         Assert.InRange(Distance(again.Camera.Value, later.Camera.Value), 19, 21);
     }
 
+    // ---------------------------------------------------------------- job 7: computer planes
+
+    [Fact]
+    public void ComputerPlanesTurnBackAtTheEdgesAndSpeedOffWhenWeak()
+    {
+        Screen[] s = Played.Play(Start + "\nhold LeftArrow\n" + Waits(60, 0.5), 2).InMatch().ToArray();
+        Func<(double x, double y), (double x, double y), double> step = (p, q) => Math.Sqrt((p.x - q.x) * (p.x - q.x) + (p.y - q.y) * (p.y - q.y));
+        Func<(double x, double y), bool> inBand = p => Math.Abs(p.y) > 128 || Math.Abs(p.x) > 240;
+        Func<(double x, double y), bool> inside = p => Math.Abs(p.y) < 118 && Math.Abs(p.x) < 230;
+        bool turnedBack = false, spedOff = false;
+        for (int i = 1; i + 10 < s.Length; i++)
+            foreach (string name in s[i].Others.Keys)
+            {
+                if (!s[i - 1].Others.ContainsKey(name) || !s[i + 2].Others.ContainsKey(name))
+                    continue;
+                // In the edge band, then back inside within 5 s, flying on all the while (no respawn).
+                if (inBand(s[i].Others[name]))
+                    for (int j = i + 1; j <= i + 10 && step(s[j - 1].Others[name], s[j].Others[name]) < 15; j++)
+                        turnedBack |= inside(s[j].Others[name]);
+                // Hit below a third of its maximum, then 2.5 times its speed (about 50 units a second).
+                Plate before = s[i - 1].Plates.FirstOrDefault(p => p.Name == name), after = s[i].Plates.FirstOrDefault(p => p.Name == name);
+                if (before != null && after != null && after.Fill < before.Fill && after.Fill > 0 && after.Fill < 0.33)
+                    spedOff |= step(s[i].Others[name], s[i + 1].Others[name]) > 20 && step(s[i + 1].Others[name], s[i + 2].Others[name]) > 20;
+            }
+        Assert.True(turnedBack);
+        Assert.True(spedOff);
+    }
+
     // ---------------------------------------------------------------- reading the screens
 
     /// <summary>A plate over a plane: its name, its hp bar (1 when not shown) and its life icons.</summary>
@@ -417,6 +445,7 @@ public class ContactTests
         public List<(string name, int score)> TopFive = new List<(string, int)>();
         public (double x, double y)? Camera;
         public List<(double x, double y)> Whirlpools = new List<(double, double)>();
+        public Dictionary<string, (double x, double y)> Others = new Dictionary<string, (double, double)>();
         public Dictionary<string, string> Settlement = new Dictionary<string, string>();
 
         public Plate PlayerPlate { get { return Plates[0]; } }
@@ -439,6 +468,7 @@ public class ContactTests
         }
 
         static readonly Regex Fill = new Regex(@" fill (-?[0-9.]+)$");
+        static readonly Regex Other = new Regex(@"^plane (.+): (-?[0-9.]+), (-?[0-9.]+) heading");
 
         public static Screen Parse(int index, string block, double t)
         {
@@ -455,6 +485,9 @@ public class ContactTests
             for (int i = 0; i < lines.Length; i++)
             {
                 string l = lines[i];
+                System.Text.RegularExpressions.Match other = Other.Match(l);
+                if (other.Success)
+                    s.Others[other.Groups[1].Value] = (double.Parse(other.Groups[2].Value, CultureInfo.InvariantCulture), double.Parse(other.Groups[3].Value, CultureInfo.InvariantCulture));
                 if (l.StartsWith("UIGame/hang/hang/name: "))
                 {
                     Plate p = new Plate { Name = l.Substring("UIGame/hang/hang/name: ".Length) };
