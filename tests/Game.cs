@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text;
 
 /// <summary>
 /// Runs the example, which plays the Unity player's part, as its own process on a script of
@@ -16,23 +17,50 @@ static class Game
         return dir;
     }
 
-    public static string Run(string script, string dir = null, string args = "--seed 1")
+    /// <summary>A working directory whose saved profile holds these records.</summary>
+    public static string Profile(string basisData, string planeLvData = null)
+    {
+        string dir = NewDir();
+        string prefs = "basisData=" + Uri.EscapeDataString(basisData) + "\n";
+        if (planeLvData != null)
+            prefs += "planeLvData=" + Uri.EscapeDataString(planeLvData) + "\n";
+        File.WriteAllText(Path.Combine(dir, "PlayerPrefs.txt"), prefs);
+        return dir;
+    }
+
+    /// <summary>Starts the example; what it logs on standard error goes to onError.</summary>
+    public static Process Start(string dir, string args, Action<string> onError = null)
     {
         ProcessStartInfo info = new ProcessStartInfo("dotnet", "exec \"" + Path.Combine(AppContext.BaseDirectory, "example.dll") + "\" " + args)
         {
-            WorkingDirectory = dir ?? NewDir(),
+            WorkingDirectory = dir,
             RedirectStandardInput = true,
             RedirectStandardOutput = true,
             RedirectStandardError = true,
         };
-        using (Process p = Process.Start(info))
+        Process p = Process.Start(info);
+        p.ErrorDataReceived += (s, e) => { if (e.Data != null && onError != null) onError(e.Data); };
+        p.BeginErrorReadLine();
+        return p;
+    }
+
+    public static string Run(string script, string dir = null, string args = "--seed 1")
+    {
+        string error;
+        return Run(script, dir, args, out error);
+    }
+
+    /// <summary>Runs a script (commands split by ';' or new lines); error is what the example logged.</summary>
+    public static string Run(string script, string dir, string args, out string error)
+    {
+        StringBuilder errors = new StringBuilder();
+        using (Process p = Start(dir ?? NewDir(), args, l => { lock (errors) errors.AppendLine(l); }))
         {
-            p.ErrorDataReceived += (s, e) => { };
-            p.BeginErrorReadLine();
             p.StandardInput.Write(script.Replace(";", "\n"));
             p.StandardInput.Close();
             string output = p.StandardOutput.ReadToEnd();
             p.WaitForExit();
+            lock (errors) error = errors.ToString();
             return output;
         }
     }

@@ -31,7 +31,7 @@ public class KeyTests
     [Fact]
     public void MallAndUpgradeKeysBuyAndUpgradeTheSelection()
     {
-        string dir = Profile(1000);
+        string dir = Game.Profile("111111,Tester,1,1000,0");
         string output = Game.Run("RightArrow;RightArrow;Space;RightArrow;Space;Escape;"
             + "LeftArrow;Space;RightArrow;DownArrow;LeftArrow;UpArrow;Space;LeftArrow;Space;Escape", dir);
         // On phones the mall's arrows move nothing: Space buys item 2, the default, not item 3.
@@ -96,7 +96,7 @@ public class KeyTests
     [Fact]
     public void GoingToTheBackgroundSavesWhatTheNextStartRestores()
     {
-        string dir = Profile(1000);
+        string dir = Game.Profile("111111,Tester,1,1000,0");
         string saved = PrefsAfter(dir, "LeftArrow;Space;Space;pause");
         Assert.Contains("basisData=111111%2CTester%2C1%2C900%2C0", saved);
         Assert.Contains("planeLvData=1%2C1%2C0%2C0%2C0%2C0%2C0", saved);
@@ -112,7 +112,7 @@ public class KeyTests
     public void DesktopPlayerOnlyLogsTheBanner()
     {
         string error;
-        string output = RunWithErrors("", "--seed 1 --desktop", out error);
+        string output = Game.Run("", null, "--seed 1 --desktop", out error);
         Assert.DoesNotContain(Game.Screen(output, 0), l => l.StartsWith("activity:"));
         Assert.Contains("不知道什么Banner！！！", error);
     }
@@ -156,14 +156,6 @@ public class KeyTests
         }
     }
 
-    /// <summary>A working directory whose profile holds the given gold, under name Tester and ID 111111.</summary>
-    static string Profile(int gold)
-    {
-        string dir = Game.NewDir();
-        File.WriteAllText(Path.Combine(dir, "PlayerPrefs.txt"), "basisData=" + Uri.EscapeDataString("111111,Tester,1," + gold + ",0") + "\n");
-        return dir;
-    }
-
     static float CameraY(string[] screen)
     {
         string line = screen.Single(l => l.StartsWith("camera: "));
@@ -178,43 +170,13 @@ public class KeyTests
         return i < 0 ? 1f : float.Parse(line.Substring(i + 6), CultureInfo.InvariantCulture);
     }
 
-    static Process Start(string dir, string args, Action<string> onError)
-    {
-        ProcessStartInfo info = new ProcessStartInfo("dotnet", "exec \"" + Path.Combine(AppContext.BaseDirectory, "example.dll") + "\" " + args)
-        {
-            WorkingDirectory = dir,
-            RedirectStandardInput = true,
-            RedirectStandardOutput = true,
-            RedirectStandardError = true,
-        };
-        Process p = Process.Start(info);
-        p.ErrorDataReceived += (s, e) => { if (e.Data != null) onError(e.Data); };
-        p.BeginErrorReadLine();
-        return p;
-    }
-
-    /// <summary>Like Game.Run, and also gives what the example logged on standard error.</summary>
-    static string RunWithErrors(string script, string args, out string error)
-    {
-        System.Text.StringBuilder errors = new System.Text.StringBuilder();
-        using (Process p = Start(Game.NewDir(), args, l => { lock (errors) errors.AppendLine(l); }))
-        {
-            p.StandardInput.Write(script.Replace(";", "\n"));
-            p.StandardInput.Close();
-            string output = p.StandardOutput.ReadToEnd();
-            p.WaitForExit();
-            lock (errors) error = errors.ToString();
-            return output;
-        }
-    }
-
     /// <summary>
     /// The profile file as it is after the script's last command, read while the example still
     /// runs (before the end of input quits it, which saves too).
     /// </summary>
     static string PrefsAfter(string dir, string script)
     {
-        using (Process p = Start(dir, "--seed 1", l => { }))
+        using (Process p = Game.Start(dir, "--seed 1"))
         {
             // "wait 0" runs one frame; once its echo comes, the script's commands are all done.
             p.StandardInput.Write(script.Replace(";", "\n") + "\nwait 0\n");

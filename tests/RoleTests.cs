@@ -11,16 +11,6 @@ public class RoleTests
 
     static readonly string[] Attributes = { "life", "speed", "turn", "bulletAttack", "missileAttack", "missileSpeed" };
 
-    /// <summary>A profile with 100000 gold whose only plane, plane 1, has these six levels.</summary>
-    static string Profile(string levels)
-    {
-        string dir = Game.NewDir();
-        File.WriteAllLines(Path.Combine(dir, "PlayerPrefs.txt"), new[] {
-            "basisData=" + Uri.EscapeDataString("123456,Pilot,1,100000,0"),
-            "planeLvData=" + Uri.EscapeDataString("1," + levels) });
-        return dir;
-    }
-
     /// <summary>The upgrade screen's lines, without the prompt and sounds.</summary>
     static string[] Controls(string[] screen)
     {
@@ -79,7 +69,7 @@ public class RoleTests
     [Fact]
     public void AtLevelTwentyNothingChanges()
     {
-        string output = Game.Run("tap UIStart/start/LvUp;tap CUIRole/" + string.Join(";tap CUIRole/", Attributes), Profile("20,20,20,20,20,20"));
+        string output = Game.Run("tap UIStart/start/LvUp;tap CUIRole/" + string.Join(";tap CUIRole/", Attributes), Game.Profile("123456,Pilot,1,100000,0", "1,20,20,20,20,20,20"));
         string[] opened = Controls(Game.Screen(output, 1));
         Assert.Contains("CUIRole/gold: 100000", opened);
         Assert.Contains("CUIRole/missileSpeed/lv: 20", opened);
