@@ -14,7 +14,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        Return = 13,
         Escape = 27,
         Space = 32,
         UpArrow = 273,
