@@ -36,7 +36,14 @@ static class Program
             if (line.Length == 0 || line.StartsWith("#"))
                 continue;
             Console.WriteLine("> " + line);
-            Run(line);
+            try
+            {
+                Run(line);
+            }
+            catch (Exception e) when (e is FormatException || e is ArgumentException)
+            {
+                Console.WriteLine("not understood: " + line);
+            }
             Print();
         }
         if (!EngineHost.quitting)
