@@ -134,8 +134,6 @@ static class Program
     static GameObject UI(string path)
     {
         Transform t = canvas.transform.Find(path);
-        if (t == null)
-            Console.WriteLine("no UI object " + path);
         return t == null ? null : t.gameObject;
     }
 
@@ -168,7 +166,7 @@ static class Program
             default: EngineHost.PressKey(Key(w[0])); break;
         }
         if (!done)
-            Console.WriteLine("not active: " + arg);
+            Console.WriteLine("no active UI object " + arg);
         Frames(0.1f);
     }
 

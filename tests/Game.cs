@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -77,5 +78,20 @@ static class Game
     {
         string[] blocks = output.Split("\n> ");
         return blocks[block].Split('\n').Skip(block > 0 ? 1 : 0).Select(l => l.TrimEnd('\r')).ToArray();
+    }
+
+    /// <summary>The camera's position from the match line "camera: x, y".</summary>
+    public static (float x, float y) Camera(string[] screen)
+    {
+        string[] xy = screen.Single(l => l.StartsWith("camera: ")).Substring(8).Split(',');
+        return (float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));
+    }
+
+    /// <summary>A bar's fill; a full bar prints no fill.</summary>
+    public static float Fill(string[] screen, string path)
+    {
+        string line = screen.Single(l => l.StartsWith(path + " ["));
+        int i = line.IndexOf(" fill ");
+        return i < 0 ? 1f : float.Parse(line.Substring(i + 6), CultureInfo.InvariantCulture);
     }
 }

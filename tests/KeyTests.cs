@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -12,6 +11,8 @@ using Xunit;
 /// </summary>
 public class KeyTests
 {
+    const string SpeedBar = "UIGame/speed/speedArticle";
+
     [Fact]
     public void StartScreenKeysMoveThePointerAndPressTheButtonUnderIt()
     {
@@ -64,15 +65,15 @@ public class KeyTests
         // Space fires the current skill, a missile.
         Assert.Contains("UIGame/count: 4", Game.Screen(output, 2));
         // Held Up: 50 units a second instead of 20, and the bar drains; released, it refills.
-        Assert.InRange(CameraY(Game.Screen(output, 4)) - CameraY(Game.Screen(output, 3)), 45f, 55f);
-        Assert.InRange(CameraY(Game.Screen(output, 6)) - CameraY(Game.Screen(output, 5)), 8f, 12f);
-        Assert.True(SpeedBar(Game.Screen(output, 4)) < SpeedBar(Game.Screen(output, 3)));
-        Assert.True(SpeedBar(Game.Screen(output, 6)) > SpeedBar(Game.Screen(output, 5)));
+        Assert.InRange(Game.Camera(Game.Screen(output, 4)).y - Game.Camera(Game.Screen(output, 3)).y, 45f, 55f);
+        Assert.InRange(Game.Camera(Game.Screen(output, 6)).y - Game.Camera(Game.Screen(output, 5)).y, 8f, 12f);
+        Assert.True(Game.Fill(Game.Screen(output, 4), SpeedBar) < Game.Fill(Game.Screen(output, 3), SpeedBar));
+        Assert.True(Game.Fill(Game.Screen(output, 6), SpeedBar) > Game.Fill(Game.Screen(output, 5), SpeedBar));
         // Escape pauses: the panel shows and the plane stays put; Escape again resumes.
         Assert.Contains("UIGame/suspended/continueBtn (button)", Game.Screen(output, 7));
-        Assert.Equal(CameraY(Game.Screen(output, 7)), CameraY(Game.Screen(output, 8)));
+        Assert.Equal(Game.Camera(Game.Screen(output, 7)).y, Game.Camera(Game.Screen(output, 8)).y);
         Assert.DoesNotContain("UIGame/suspended/continueBtn (button)", Game.Screen(output, 9));
-        Assert.True(CameraY(Game.Screen(output, 9)) > CameraY(Game.Screen(output, 8)));
+        Assert.True(Game.Camera(Game.Screen(output, 9)).y > Game.Camera(Game.Screen(output, 8)).y);
         // On the pause panel Right chooses return, and Space presses it.
         string[] back = Game.Screen(output, 12);
         Assert.Contains("UIStart/start/start (button)", back);
@@ -136,7 +137,7 @@ public class KeyTests
             string output = Game.Run("Space;hold UpArrow;wait 3.5;wait 1");
             Assert.Contains("UIGame/promptParent/upgrade: <color=red>UnableToAccelerate</color>", Game.Screen(output, 3));
             // Still held, but back to 20 units a second.
-            Assert.InRange(CameraY(Game.Screen(output, 4)) - CameraY(Game.Screen(output, 3)), 18f, 22f);
+            Assert.InRange(Game.Camera(Game.Screen(output, 4)).y - Game.Camera(Game.Screen(output, 3)).y, 18f, 22f);
         }
 
         [Fact]
@@ -154,20 +155,6 @@ public class KeyTests
             Assert.Contains("sounds: BuyFailure", plane);
             Assert.Contains("CUIRole/plane [feiji1]", plane);
         }
-    }
-
-    static float CameraY(string[] screen)
-    {
-        string line = screen.Single(l => l.StartsWith("camera: "));
-        return float.Parse(line.Substring(line.IndexOf(',') + 1), CultureInfo.InvariantCulture);
-    }
-
-    /// <summary>The speed bar's fill; a full bar prints no fill.</summary>
-    static float SpeedBar(string[] screen)
-    {
-        string line = screen.Single(l => l.StartsWith("UIGame/speed/speedArticle "));
-        int i = line.IndexOf(" fill ");
-        return i < 0 ? 1f : float.Parse(line.Substring(i + 6), CultureInfo.InvariantCulture);
     }
 
     /// <summary>

@@ -19,16 +19,10 @@ public class MatchTests
         return screen.Single(l => l.StartsWith(path + ": ")).Substring(path.Length + 2);
     }
 
-    static (float x, float y) Camera(string[] screen)
-    {
-        string[] xy = Value(screen, "camera").Split(',');
-        return (float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));
-    }
-
     static float Moved(string[] from, string[] to)
     {
-        (float x0, float y0) = Camera(from);
-        (float x1, float y1) = Camera(to);
+        (float x0, float y0) = Game.Camera(from);
+        (float x1, float y1) = Game.Camera(to);
         return (float)Math.Sqrt((x1 - x0) * (x1 - x0) + (y1 - y0) * (y1 - y0));
     }
 
@@ -43,14 +37,6 @@ public class MatchTests
         string line = screen.Single(l => l.StartsWith("planes: "));
         string part = line.Split(", ").Single(p => p.StartsWith(what + ": "));
         return int.Parse(part.Substring(what.Length + 2));
-    }
-
-    /// <summary>A bar's fill; a full bar prints no fill.</summary>
-    static float Fill(string[] screen, string path)
-    {
-        string line = screen.Single(l => l.StartsWith(path + " ["));
-        int i = line.IndexOf(" fill ");
-        return i < 0 ? 1f : float.Parse(line.Substring(i + 6), CultureInfo.InvariantCulture);
     }
 
     static List<(float x, float y, int turned)> Whirlpools(string[] screen)
@@ -108,8 +94,8 @@ public class MatchTests
             + "hold LeftArrow;wait 0.5;release LeftArrow;wait 1.5;wait 1;"
             + "hold RightArrow;wait 0.2;release RightArrow;wait 1.5;wait 1", null, "--seed 18");
         // Straight up (heading 0) at 20 a second, the camera on the plane.
-        (float x1, float y1) = Camera(S(output, 1));
-        (float x2, float y2) = Camera(S(output, 2));
+        (float x1, float y1) = Game.Camera(S(output, 1));
+        (float x2, float y2) = Game.Camera(S(output, 2));
         Assert.Equal(0, Heading(S(output, 2)));
         Assert.Equal(x1, x2, 1);
         Assert.Equal(20f, y2 - y1, 1);
@@ -117,7 +103,7 @@ public class MatchTests
         // The stick to the right (90 clockwise from up) turns it to heading 270, and it flies right.
         Assert.InRange(Turn(270, Heading(S(output, 5))), -2, 2);
         Assert.Equal(20f, Moved(S(output, 4), S(output, 5)), 0);
-        Assert.True(Camera(S(output, 5)).x - Camera(S(output, 4)).x > 19);
+        Assert.True(Game.Camera(S(output, 5)).x - Game.Camera(S(output, 4)).x > 19);
 
         // LeftArrow held for 30 frames turns it 90 counterclockwise, and it stays there once released.
         int before = Heading(S(output, 6));
@@ -136,17 +122,17 @@ public class MatchTests
         string output = Game.Run(Start + ";press UIGame/speed;wait 1;release UIGame/speed;wait 1;"
             + "press UIGame/speed;wait 1;wait 2;wait 1", null, "--seed 29");
         const string bar = "UIGame/speed/speedArticle";
-        Assert.Equal(1f, Fill(S(output, 1), bar));
+        Assert.Equal(1f, Game.Fill(S(output, 1), bar));
         // Held: 50 a second while the bar drains over 3 s.
         Assert.Equal(50f, Moved(S(output, 2), S(output, 3)), 1);
-        Assert.Equal(1.92f / 3, Fill(S(output, 3), bar), 2);
+        Assert.Equal(1.92f / 3, Game.Fill(S(output, 3), bar), 2);
         // Released: 20 a second again, and the bar fills back.
         Assert.Equal(20f, Moved(S(output, 4), S(output, 5)), 1);
-        Assert.True(Fill(S(output, 5), bar) > Fill(S(output, 4), bar) + 0.3f);
+        Assert.True(Game.Fill(S(output, 5), bar) > Game.Fill(S(output, 4), bar) + 0.3f);
         // Held until the bar is empty: the prompt, and the speed drops back though it is still held.
         Assert.Equal(50f, Moved(S(output, 6), S(output, 7)), 1);
         Assert.Contains("UIGame/promptParent/upgrade: <color=red>UnableToAccelerate</color>", S(output, 8));
-        Assert.True(Fill(S(output, 8), bar) < 0.05f);
+        Assert.True(Game.Fill(S(output, 8), bar) < 0.05f);
         Assert.Equal(20f, Moved(S(output, 8), S(output, 9)), 1);
         Assert.DoesNotContain(S(output, 9), l => l.Contains("UnableToAccelerate"));
     }
@@ -177,9 +163,9 @@ public class MatchTests
         // and 20 s after the first shot there is one.
         Assert.Contains("UIGame/hang/hang/life/life3 []", S(output, 17));
         Assert.Contains("UIGame/count: 0", S(output, 17));
-        Assert.Equal(0.99f, Fill(S(output, 17), "UIGame/props/missleBar"), 2);
+        Assert.Equal(0.99f, Game.Fill(S(output, 17), "UIGame/props/missleBar"), 2);
         Assert.Contains("UIGame/count: 1", S(output, 18));
-        Assert.True(Fill(S(output, 18), "UIGame/props/missleBar") < 0.05f);
+        Assert.True(Game.Fill(S(output, 18), "UIGame/props/missleBar") < 0.05f);
     }
 
     [Fact]
@@ -213,7 +199,7 @@ public class MatchTests
         Assert.Contains("UIGame/suspended/continueBtn (button)", paused);
         Assert.Contains("UIGame/suspended/returnBtn (button)", paused);
         Assert.Equal(Value(paused, "UIGame/time"), Value(later, "UIGame/time"));
-        Assert.Equal(Camera(paused), Camera(later));
+        Assert.Equal(Game.Camera(paused), Game.Camera(later));
         Assert.Equal(Heading(paused), Heading(later));
 
         Assert.DoesNotContain("UIGame/suspended/continueBtn (button)", S(output, 5));
