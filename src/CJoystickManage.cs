@@ -12,6 +12,12 @@ public class CJoystickManage : MonoBehaviour {
         data = GetComponent<EasyJoystick>();
     }
 
+    void OnDisable()
+    {
+        EasyJoystick.On_JoystickMove -= OnJoystickMove;
+        EasyJoystick.On_JoystickMoveEnd -= OnJoystickMoveEnd;
+    }
+
     //摇杆停止
     void OnJoystickMoveEnd(MovingJoystick move)
     {

@@ -241,7 +241,8 @@ public class CPlayer : MonoBehaviour
         isDistance     = true;
         
         // The timeout checks isDistance, so it does nothing if a respawn has already closed the
-        // magnet.
+        // magnet. An earlier magnet's timeout is cancelled.
+        CancelInvoke("Ondistance");
         Invoke("Ondistance", 10);
 
         m_distance = 20;
@@ -270,9 +271,10 @@ public class CPlayer : MonoBehaviour
     // open the shield
     private void StartInvincible(float time)
     {
-        // Only one shield timer should matter. The callback checks isInvincible, so a call that
-        // arrives after the shield is already down does nothing.
+        // Only one shield timer should matter, so an earlier one is cancelled. The callback checks
+        // isInvincible, so a call that arrives after the shield is already down does nothing.
         isInvincible = true;
+        CancelInvoke("OnInvincible");
         Invoke("OnInvincible", time);
         invincibleObj.SetActive(true);
     }
@@ -962,6 +964,7 @@ public class CPlayer : MonoBehaviour
     void StartSlowSpeed()
     {
         isSlow = true;
+        CancelInvoke("OnSlowSpeed");
         Invoke("OnSlowSpeed", 3);
 
         CancelSlowDown();
@@ -1625,11 +1628,11 @@ public class CPlayer : MonoBehaviour
 
         int otherHp = otherPler.statAttribute.GetAttribute(EAttribute.ELife);
 
-        int otherMaxHp = otherPler.statAttribute.GetAttribute(EAttribute.ELife);
+        int otherMaxHp = otherPler.statAttribute.GetAttribute(EAttribute.EMaxLife);
 
         int hp = statAttribute.GetAttribute(EAttribute.ELife);
 
-        if (otherHp/2 < otherMaxHp)
+        if (otherMaxHp/2 < otherHp)
         {
             return;
         }

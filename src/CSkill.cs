@@ -101,13 +101,9 @@ public class CSkill : MonoBehaviour {
     void Disappear()
     {
         //用初始位置计算 弹道距离
-        float initial = pos.magnitude;       //获取最初位置
-        float current = gameObject.transform.position.magnitude;     //获取当前位置
-        float calculation = initial - current;      //计算结果
-        if (calculation < 0)
-        {
-            calculation = -calculation;
-        }
+        Vector3 initial = pos;       //获取最初位置
+        Vector3 current = gameObject.transform.position;     //获取当前位置
+        float calculation = (initial - current).magnitude;      //计算结果
         //判断是否销毁
         if (calculation > distance)
         {

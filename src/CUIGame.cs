@@ -112,8 +112,8 @@ public class CUIGame : MainUI
     }
 
     /// <summary>
-    /// Destroys every tag object but leaves their entries in dicHang, and clears all players except
-    /// the main one.
+    /// Destroys every tag object with its entry in dicHang, and clears and removes all players
+    /// except the main one.
     /// </summary>
     private void ClerPlayer(GameObject obj)
     {
@@ -121,12 +121,14 @@ public class CUIGame : MainUI
         {
             Destroy(kv.Value.tran.gameObject);
         }
+        dicHang.Clear();
         Main.uiSmallMap.Clear();
-        foreach (KeyValuePair<int, CPlayer> kv in Main.scenarioManage.mapPlayer)
+        foreach (KeyValuePair<int, CPlayer> kv in new List<KeyValuePair<int, CPlayer>>(Main.scenarioManage.mapPlayer))
         {
             if (kv.Value != Main.mainPlayer)
             {
                 kv.Value.Clear();
+                Main.scenarioManage.mapPlayer.Remove(kv.Key);
             }
         }
     }
@@ -647,14 +649,13 @@ public class CUIGame : MainUI
     }
 
     /// <summary>
-    /// Ranking arrays are sized once from the player count on first call; if players join after
-    /// that, the fill loop runs past the arrays, and if fewer than five players exist, the display
-    /// loop reads past them too.
+    /// Ranking arrays are sized again whenever the player count changes; rows past the last player
+    /// are shown empty.
     /// </summary>
     public void RefreshRanking()
     {
         int i = 0;
-        if (intList == null)
+        if (intList == null || intList.Length != Main.scenarioManage.mapPlayer.Count)
         {
             intList = new int[Main.scenarioManage.mapPlayer.Count];
             strList = new string[Main.scenarioManage.mapPlayer.Count];
@@ -672,7 +673,10 @@ public class CUIGame : MainUI
         // 0 to 4 in insertion order, as built by LoadRanking.
         foreach (var item in dicRanking)
         {
-            item.Value.RefreshShow(strList[i], intList[i].ToString());
+            if (i < strList.Length)
+                item.Value.RefreshShow(strList[i], intList[i].ToString());
+            else
+                item.Value.RefreshShow(string.Empty, string.Empty);
             i++;
         }
     }
@@ -992,11 +996,11 @@ public class CUIGame : MainUI
     }
 
     /// <summary>
-    /// Calls the base DownUI rather than OpenUI, then loads the scene through scenarioManage.
+    /// Calls the base OpenUI, then loads the scene through scenarioManage.
     /// </summary>
     public override void OpenUI(EUIType type)
     {
-        base.DownUI(type);
+        base.OpenUI(type);
         gameObject.SetActive(true);
         Main.curOpenUI = this;
         Main.scenarioManage.LoadAll();
@@ -1013,6 +1017,8 @@ public class CUIGame : MainUI
     /// </summary>
     public override void OpenPerform()
     {
+        startTime = 300f;
+        isTime = true;
         LoadHang();
         RefreshLv();
         RefreshExp();

@@ -649,7 +649,7 @@ public class CUIMall : MainUI
 
     public override void OpenUI(EUIType type)
     {
-        base.DownUI(type);
+        base.OpenUI(type);
         this.gameObject.SetActive(true);
         Main.curOpenUI = this;
         CUIManage.Instance.pointer.position = new Vector3(10000f, 0f, 0f);

@@ -113,8 +113,8 @@ public class CUIManage
         RectTransform rect = obj.GetComponent<RectTransform>();
         rect.localPosition = new Vector3(0, 0, 0);
         rect.sizeDelta = new Vector2(0, 0);
-        // The screen survives scene loads and stays in m_UILib, so later calls find it again
-        // instead of making another one.
+        // The screen survives scene loads with its canvas and stays in m_UILib, so later calls
+        // find it again instead of making another one.
         GameObject.DontDestroyOnLoad(obj);
         MainUI data = obj.GetComponent<MainUI>();
         data.OpenUI(key);
@@ -128,7 +128,7 @@ public class CUIManage
     GameObject GetCanvas()
     {
         // Looks in the scene for an object named "Canvas" first, and only creates one from the
-        // "UI/Canvas" prefab when none is found.
+        // "UI/Canvas" prefab when none is found. Either one is kept through scene loads.
         if (m_Canvas == null)
         {
             m_pCanvasRes = GameObject.Find("Canvas");
@@ -144,8 +144,8 @@ public class CUIManage
             }
             m_Canvas = (GameObject)GameObject.Instantiate(m_pCanvasRes, Vector3.zero, Quaternion.identity);
             m_Canvas.name = m_pCanvasRes.name;
-            GameObject.DontDestroyOnLoad(m_Canvas);
         }
+        GameObject.DontDestroyOnLoad(m_Canvas);
         m_CavasData = m_Canvas.GetComponent<Canvas>();
         return m_Canvas;
     }

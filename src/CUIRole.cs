@@ -216,7 +216,6 @@ public class CUIRole : MainUI {
         SelectPlane(num);
         RefreshLv();
         Main.uiShart.RefreshPlaneShow();
-        Main.audioControl.PlaySound(AudioType.EbtnSound, Sound.Ebtn);
     }
     /// <summary>
     /// 设置飞机
@@ -598,7 +597,7 @@ public class CUIRole : MainUI {
     /// </summary>
     public override void OpenUI(EUIType type)
     {
-        base.DownUI(type);
+        base.OpenUI(type);
         this.gameObject.SetActive(true);
         Main.curOpenUI = this;
     }

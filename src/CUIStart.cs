@@ -437,7 +437,7 @@ public class CUIStart : MainUI
     /// </summary>
     public override void OpenUI(EUIType type)
     {
-        base.DownUI(type);
+        base.OpenUI(type);
         this.gameObject.SetActive(true);
         Main.curOpenUI = this;
     }

@@ -20,22 +20,25 @@ public class InputManage : MonoBehaviour
     {
         if (!Main.isMovePointer)
             return;
-        // Arrow keys go to MovePointer as 1 left, 2 right, 3 up and 4 down. Each call needs an
-        // active screen, since GetCurActivation returns null when none is open.
+        // Arrow keys go to MovePointer as 1 left, 2 right, 3 up and 4 down. Each call is skipped
+        // when no screen is open, since GetCurActivation then returns null.
         if (Input.GetKeyDown(KeyCode.LeftArrow))
         {
             MainUI data = CUIManage.Instance.GetCurActivation();
-            data.MovePointer(1);
+            if (data != null)
+                data.MovePointer(1);
         }
         if (Input.GetKeyDown(KeyCode.RightArrow))
         {
             MainUI data = CUIManage.Instance.GetCurActivation();
-            data.MovePointer(2);
+            if (data != null)
+                data.MovePointer(2);
         }
         if (Input.GetKeyDown(KeyCode.UpArrow))
         {
             MainUI data = CUIManage.Instance.GetCurActivation();
-            data.MovePointer(3);
+            if (data != null)
+                data.MovePointer(3);
 
             // During a game, holding Up also speeds up, and the speed-up ends when the key is
             // released.
@@ -51,7 +54,8 @@ public class InputManage : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.DownArrow))
         {
             MainUI data = CUIManage.Instance.GetCurActivation();
-            data.MovePointer(4);
+            if (data != null)
+                data.MovePointer(4);
         }
 
         // Joystick button 0, Space and key code 10 all count as confirm. During a game, confirm
@@ -63,12 +67,14 @@ public class InputManage : MonoBehaviour
                 Main.mainPlayer.SendSkill(Main.mainPlayer.skillManage.curUse);
             }
             MainUI data = CUIManage.Instance.GetCurActivation();
-            data.Determine();
+            if (data != null)
+                data.Determine();
         }
         if (Input.GetKeyDown(KeyCode.Escape))
         {
             MainUI data = CUIManage.Instance.GetCurActivation();
-            data.Return();
+            if (data != null)
+                data.Return();
         }
     }
 }

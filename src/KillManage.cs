@@ -220,7 +220,7 @@ public class KillData
             CPlayer curKilldData = Main.scenarioManage.GetPlayerData(curKillOid);
             if (killData != Main.mainPlayer && curKilldData != Main.mainPlayer)
                 return;
-            if (null == killData)
+            if (null == curKilldData)
             {
                 string finakilldadaName = "<color=blue>" + killData.m_name + "</color>";
                 string finacurkillname = "意外被终结";

@@ -129,7 +129,7 @@ public class MainUI : MonoBehaviour
                     curPos = curNnm;
                 }
                 break;
-            // Types 3 and 4 both step forward in the same way as type 2.
+            // Type 3 steps forward like type 2, and type 4 steps back like type 1.
             case 3:
                 if (maxNum <= curNnm)
                     curPos = 0;
@@ -140,11 +140,11 @@ public class MainUI : MonoBehaviour
                 }
                 break;
             case 4:
-                if (maxNum <= curNnm)
-                    curPos = 0;
+                if (0 >= curNnm)
+                    curPos = maxNum;
                 else
                 {
-                    ++curNnm;
+                    --curNnm;
                     curPos = curNnm;
                 }
                 break;

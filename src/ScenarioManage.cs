@@ -153,8 +153,7 @@ public class ScenarioManage : MonoBehaviour
             GameObject goInstructions = GameObject.Find("pran/instructions");
             Main.cameraMove.parentRocker = GameObject.Find("pran").transform;
             goInstructions.transform.localPosition = new Vector3(0, 8, 0);
-            // All four components are zero here, so this is not the identity quaternion (0,0,0,1).
-            goInstructions.transform.localRotation = new Quaternion(0, 0, 0, 0);
+            goInstructions.transform.localRotation = Quaternion.identity;
             player.roateObj = goInstructions.transform;
             name = Hero.Instance.name;
             GameObject goPosTag = GameObject.Find("tagPos");

@@ -281,10 +281,10 @@ public class StatAttribute
             return;
         }
 
-        // Regeneration is 1% of max life in integer steps. A max of 250 gives 2 per call, and a
-        // max below 100 gives 0.
+        // Regeneration is 1% of max life in integer steps, up to the max. A max of 250 gives 2 per
+        // call, and a max below 100 gives 0.
         int addHp = maxHp / 100;
-        curLife += addHp;
+        AddHp(addHp);
     }
 
     //减血

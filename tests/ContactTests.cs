@@ -43,18 +43,17 @@ public class ContactTests
 
     // ---------------------------------------------------------------- shared runs
 
-    /// <summary>Seed 5, squares for 84 s: pickups, the player's three deaths, kills, then the
-    /// results panel (at about 81.8 s) and its return button.</summary>
-    static readonly Lazy<Played> Seed5Squares = new Lazy<Played>(() =>
-        Played.Play(Square(7) + "tap UIGame/settlementParent/returnBtn\n", 5));
+    /// <summary>Seed 95, squares for 84 s: a ram, pickups, the player's three deaths, kills, then
+    /// the results panel (at about 81.3 s) and its return button.</summary>
+    static readonly Lazy<Played> Seed95Squares = new Lazy<Played>(() =>
+        Played.Play(Square(7) + "tap UIGame/settlementParent/returnBtn\n", 95));
 
     /// <summary>Seed 4, squares for 48 s: a ray, bullets and a missile hit the player; an hp pack.</summary>
     static readonly Lazy<Played> Seed4Squares = new Lazy<Played>(() => Played.Play(Square(4), 4));
 
-    /// <summary>Seed 2, the player circles (LeftArrow held) for 38 s, printed finely around two
-    /// rams (about 15.2 s and 32.5 s), then killed by a missile at about 37.4 s.</summary>
-    static readonly Lazy<Played> Seed2Circles = new Lazy<Played>(() => Played.Play(
-        Start + "\nhold LeftArrow\nwait 14.8\n" + Waits(0.5, 0.1) + "wait 3\nwait 13.5\n" + Waits(0.9, 0.1) + Waits(5, 0.5), 2));
+    /// <summary>Seed 28, squares for 120 s: the player kills three in a row (at about 8.4, 38.9
+    /// and 85.4 s) and dies at the edge at about 104.5 s.</summary>
+    static readonly Lazy<Played> Seed28Squares = new Lazy<Played>(() => Played.Play(Square(10), 28));
 
     /// <summary>Seed 12, the player flies straight on and dies at the top edge three times (at
     /// about 11, 23 and 29 s), so the results show from 30 s; then reopenBtn.</summary>
@@ -66,14 +65,14 @@ public class ContactTests
     [Fact]
     public void PickupsGiveTheirShareAndComeBackAfterTwentySeconds()
     {
-        Played a = Seed5Squares.Value, b = Seed4Squares.Value;
-        Played c = Played.Play(Square(1), 12);
+        Played a = Seed95Squares.Value, b = Seed4Squares.Value;
+        Played c = Played.Play(Square(1), 12), e = Played.Play(Square(1), 5);
 
         // Exp cups: a step with one pickup sound and no prompt raises the score by 20, 15 or 5
         // (or, as the sound does not restart within 0.05 s, by a few cups eaten together);
         // at level 1 (before any death) the exp bar is the score out of 100.
         HashSet<int> cups = new HashSet<int>();
-        foreach (Played m in new[] { a, b, c })
+        foreach (Played m in new[] { a, b, c, e })
             foreach ((Screen s0, Screen s1) in m.Steps())
                 if (s1.Heard("EExp") == 1 && s1.NewPrompt(s0) == null && s1.Level == s0.Level && s1.Score > s0.Score
                     && !s1.Sounds.Contains("EExplosionDeath"))
@@ -103,20 +102,17 @@ public class ContactTests
         Assert.InRange(h1.PlayerPlate.Fill - h0.PlayerPlate.Fill, 0.29, 0.311);
 
         // An exp pack gives 100.
-        foreach (Played m in new[] { a, b })
-        {
-            (Screen e0, Screen e1) = m.Steps().First(p => p.Item2.NewPrompt(p.Item1) == Got("ExpPackage"));
-            Assert.Equal(e0.Score + 100, e1.Score);
-        }
+        (Screen e0, Screen e1) = e.Steps().First(p => p.Item2.NewPrompt(p.Item1) == Got("ExpPackage"));
+        Assert.Equal(e0.Score + 100, e1.Score);
 
         // Missiles add 1 to 4 to the missiles (the props button stays); scatter and ray add 1 to 4
         // and switch the skill button to props1 with their sprite.
-        (Screen m0, Screen m1) = a.Steps().First(p => p.Item2.NewPrompt(p.Item1) == Got("Missle"));
-        int missilesBefore = a.Screens.Take(m0.Index + 1).Last(s => s.PropsButton).Count.Value;
+        (Screen m0, Screen m1) = e.Steps().First(p => p.Item2.NewPrompt(p.Item1) == Got("Missle"));
+        int missilesBefore = e.Screens.Take(m0.Index + 1).Last(s => s.PropsButton).Count.Value;
         Assert.True(m1.PropsButton);
         Assert.Null(m1.Props1);
         Assert.InRange(m1.Count.Value, missilesBefore + 1, missilesBefore + 4);
-        Screen scatter = a.InMatch().First(s => s.Prompt == Got("ScatteringMissle"));
+        Screen scatter = e.InMatch().First(s => s.Prompt == Got("ScatteringMissle"));
         Assert.Equal("sandan", scatter.Props1);
         Assert.False(scatter.PropsButton);
         Assert.InRange(scatter.Count.Value, 1, 4);
@@ -147,11 +143,12 @@ public class ContactTests
     [Fact]
     public void HitsTakeTheShootersAttackAndTheAlarmSoundsAtAThird()
     {
-        Played b = Seed4Squares.Value;
-        List<(Screen before, Screen after, double hp)> hits = b.Steps()
+        Played b = Seed4Squares.Value, g = Played.Play(Square(2), 24);
+        Func<Played, List<(Screen before, Screen after, double hp)>> Hits = m => m.Steps()
             .Where(p => p.Item1.PlayerPlate.Fill > 0 && p.Item2.PlayerPlate.Fill < p.Item1.PlayerPlate.Fill - 0.02 && p.Item1.Level == p.Item2.Level)
             .Select(p => (p.Item1, p.Item2, (p.Item1.PlayerPlate.Fill - p.Item2.PlayerPlate.Fill) * PlayerMaxHp(p.Item1.Level.Value)))
             .ToList();
+        List<(Screen before, Screen after, double hp)> hits = Hits(b);
 
         // The player's own bullets (one a second, sounding EBullet1, EBullet2 or ESendMissle) pass
         // through it: its hp bar only falls at the level-up (200 of 250) until the first hit from
@@ -173,15 +170,15 @@ public class ContactTests
         // A bullet takes the shooter's bullet attack (10 to 25, plus 2 a level).
         Assert.Contains(hits, h => h.hp >= 8 && h.hp <= 36 && !h.after.Sounds.Contains("EMissleExplosion"));
 
-        // A missile takes the shooter's missile attack (60, plus 5 a level), explodes, and pushes
-        // the plane back (it stops flying forward for 0.3 s).
-        var missileHit = hits.First(h => h.after.Sounds.Contains("EMissleExplosion"));
+        // A missile (seed 24, at about 22.4 s) takes the shooter's missile attack (60, plus 5 a
+        // level), explodes, and pushes the plane back (it stops flying forward for 0.3 s).
+        var missileHit = Hits(g).First(h => h.after.Sounds.Contains("EMissleExplosion"));
         Assert.InRange(missileHit.hp, 56, 86);
-        Assert.True(b.Speed(missileHit.after) < 15);
+        Assert.True(g.Speed(missileHit.after) < 15);
 
         // No alarm above a third of the maximum; at a third or below, the alarm.
         Assert.DoesNotContain(b.Screens, s => s.Sounds.Contains("EAlarm"));
-        Played a = Seed5Squares.Value;
+        Played a = Seed95Squares.Value;
         List<Screen> alarms = a.InMatch().Where(s => s.Sounds.Contains("EAlarm")).ToList();
         Assert.NotEmpty(alarms);
         Assert.All(alarms, s => Assert.True(s.PlayerPlate.Fill <= 0.34, "alarm at " + s.PlayerPlate.Fill));
@@ -200,25 +197,26 @@ public class ContactTests
     [Fact]
     public void RammingCostsBothPlanesTheWeakerOnesHp()
     {
-        Played f = Seed2Circles.Value;
+        Played f = Played.Play(Square(1), 16), a = Seed95Squares.Value;
 
-        // Equal hp (200 each): both planes are left at exactly 0 and each is credited the other.
+        // Equal hp (200 each, at about 2.7 s): both planes are left at exactly 0 and each is
+        // credited the other.
         (Screen e0, Screen e1) = f.Steps().First(p => p.Item2.PlayerPlate.Fill == 0 && p.Item1.PlayerPlate.Fill == 1);
-        Assert.Equal(1.0, e0.Plate("Alan").Fill);
-        Assert.Equal(0.0, e1.Plate("Alan").Fill);
+        Assert.Equal(1.0, e0.Plate("Cecil").Fill);
+        Assert.Equal(0.0, e1.Plate("Cecil").Fill);
         Assert.Equal(2, e1.Heard("EExplosionDeath"));
-        Assert.Contains(Kill("Alan", Player), e1.Announcements);
-        Assert.Contains(f.Screens, s => s.Announcements.Contains(Kill(Player, "Alan")));
+        Assert.Contains(Kill("Cecil", Player), e1.Announcements);
+        Assert.Contains(f.Screens, s => s.Announcements.Contains(Kill(Player, "Cecil")));
 
-        // Unequal: Ashley (0.68 of its maximum) is left at exactly 0, the player loses as much hp
-        // as Ashley had: 170 of 200, which is 0.68 of 250 (a 200-hp plane at level 2).
-        (Screen r0, Screen r1) = f.Steps().First(p => p.Item2.Announcements.Contains(Kill(Player, "Ashley")) && !p.Item1.Announcements.Contains(Kill(Player, "Ashley")));
-        double ashley = r0.Plate("Ashley").Fill;
-        Assert.Equal(0.0, r1.Plate("Ashley").Fill);
+        // Unequal (at about 2.7 s): Castor, at its full 180, is left at exactly 0, and the player
+        // loses as much hp as Castor had.
+        (Screen r0, Screen r1) = a.Steps().First(p => p.Item2.Announcements.Contains(Kill(Player, "Castor")) && !p.Item1.Announcements.Contains(Kill(Player, "Castor")));
+        double castor = r0.Plate("Castor").Fill;
+        Assert.Equal(0.0, r1.Plate("Castor").Fill);
         Assert.True(r1.PlayerPlate.Fill > 0);
         double lost = (r0.PlayerPlate.Fill - r1.PlayerPlate.Fill) * PlayerMaxHp(r0.Level.Value);
         Assert.Contains(new[] { 180, 200, 220 }.SelectMany(b => Enumerable.Range(0, 4).Select(k => b + 50 * k)),
-            max => Math.Abs(ashley * max - lost) <= 3);
+            max => Math.Abs(castor * max - lost) <= 3);
         Assert.Contains("EExplosionDeath", r1.Sounds);
     }
 
@@ -232,14 +230,16 @@ public class ContactTests
     [Fact]
     public void DeathCostsTheLevelsExpAndALifeAndThePlaneComesBack()
     {
-        Played a = Seed5Squares.Value, f = Seed2Circles.Value;
+        Played a = Seed95Squares.Value, f = Played.Play(Start + "\nhold LeftArrow\n" + Waits(17, 0.1), 2);
 
-        // Shot down at level 2: the explosion, and the 140 exp of level 2 are lost.
+        // Shot down at level 2: the explosion, and the 140 exp of level 2 are lost. About 135 of
+        // level 2's 400 were held, so the plane is back at level 1 and the rest is taken from its 100.
         (Screen d0, Screen d1) = a.Steps().Last(p => p.Item1.PlayerPlate.Fill > 0 && p.Item2.PlayerPlate.Fill <= 0);
         Assert.Equal(2, d0.Level);
         Assert.Contains("EExplosionDeath", d1.Sounds);
         Assert.Equal(d0.Score - 140, d1.Score);
-        Assert.Equal((d0.ExpFill.Value * 400 - 140) / 400, d1.ExpFill.Value, 2);
+        Assert.Equal(1, d1.Level);
+        Assert.InRange(d1.ExpFill.Value, (d0.ExpFill.Value * 400 - 40) / 100 - 0.02, (d0.ExpFill.Value * 400 - 40) / 100 + 0.02);
 
         // The player comes back 1 s after: until then the camera stays where it died; then at a
         // new spot, with full hp, one life icon fewer and 5 missiles.
@@ -258,11 +258,11 @@ public class ContactTests
             Assert.True(back.PropsButton);
         }
 
-        // A computer plane comes back after 3 s, with full hp.
-        (Screen c0, Screen c1) = f.Steps().First(p => p.Item1.Plate("Ashley").Fill > 0 && p.Item2.Plate("Ashley").Fill <= 0);
-        Screen last = f.Screens.Last(s => s.Index > c1.Index && s.Plate("Ashley").Fill <= 0);
+        // A computer plane (Cecil, down at about 12.9 s) comes back after 3 s, with full hp.
+        (Screen c0, Screen c1) = f.Steps().First(p => p.Item1.Plate("Cecil").Fill > 0 && p.Item2.Plate("Cecil").Fill <= 0);
+        Screen last = f.Screens.Last(s => s.Index > c1.Index && s.Plate("Cecil").Fill <= 0);
         Screen revived = f.Screens[last.Index + 1];
-        Assert.Equal(1.0, revived.Plate("Ashley").Fill);
+        Assert.Equal(1.0, revived.Plate("Cecil").Fill);
         Assert.InRange(revived.T - c0.T, 3.0, 3.6);
         Assert.InRange(last.T - c1.T, 2.4, 3.0);
 
@@ -275,8 +275,9 @@ public class ContactTests
         Assert.Empty(g1.Announcements);
         Assert.Equal(2, edge.Screens.Last().Lives);
 
-        // A whirlpool kills at once: 1000 hp off a full 200, touching a whirlpool.
-        Played pool = Played.Play(Start + "\nstick 120\n" + Waits(0.6, 0.1) + "stick 165\n" + Waits(1.5, 0.1), 12);
+        // A whirlpool kills at once: 1000 hp off a full 200, touching a whirlpool (once the
+        // shield picked up at the start has ended, 3 s later).
+        Played pool = Played.Play(Start + "\nstick 90\n" + Waits(1.5, 0.1) + "stick 220\n" + Waits(2.5, 0.1), 12);
         (Screen w0, Screen w1) = pool.Steps().First(p => p.Item2.Sounds.Contains("EAccidentalDeath"));
         Assert.Equal(1.0, w0.PlayerPlate.Fill);
         Assert.Equal(-4.0, w1.PlayerPlate.Fill);
@@ -293,15 +294,27 @@ public class ContactTests
     [Fact]
     public void KillsWithThePlayerAreAnnouncedAndTheRankingFollows()
     {
-        Played f = Seed2Circles.Value, a = Seed5Squares.Value;
+        Played f = Seed28Squares.Value, a = Seed95Squares.Value;
 
         // Announcements of kills the player takes part in, one at a time; the combo counts the
         // player's kills since its last death.
-        string[] seen = f.Screens.SelectMany(s => s.Announcements).Distinct().ToArray();
-        Assert.Equal(new[] { Kill("Alan", Player), Kill(Player, "Alan"), Kill(Player, "Ashley"), Kill("Cecil", Player) }, seen);
-        Assert.Equal(1, f.Screens.First(s => s.Announcements.Contains(Kill(Player, "Alan"))).Combo);
-        Assert.Equal(2, f.Screens.First(s => s.Announcements.Contains(Kill(Player, "Ashley"))).Combo);
-        Assert.Equal(0, f.Screens.Last().Combo);
+        string[] seen = a.Screens.SelectMany(s => s.Announcements).Distinct().ToArray();
+        Assert.Equal(new[] { Kill(Player, "Castor"), Kill("Mo Maek", Player), Kill(Player, "Mo Maek"), Kill("Ashley", Player), Kill("Baslilon", Player) }, seen);
+        Assert.Equal(1, f.Screens.First(s => s.Announcements.Contains(Kill(Player, "Baslilon"))).Combo);
+        Assert.Equal(2, f.Screens.Last(s => s.Announcements.Contains(Kill(Player, "Baslilon"))).Combo);
+        Assert.Equal(0, a.InMatch().Last().Combo);
+
+        // The third in a row (Alana, at about 85.4 s) is announced as a streak, with its sound, and
+        // so is the streak's end when the player dies at the edge (about 104.5 s).
+        Screen third = f.Screens.First(s => s.Announcements.Contains(Kill(Player, "Alana")));
+        Assert.Contains("E3K", third.Sounds);
+        Assert.Equal(3, third.Combo);
+        Screen streak = f.Screens.First(s => s.Announcements.Contains("<color=blue>" + Player + "</color><color=white>BigKillUnusualKill</color>"));
+        Assert.True(streak.Index > third.Index);
+        Screen playerDown = f.Screens.First(s => s.Index > third.Index && s.PlayerPlate.Fill <= 0);
+        Screen end = f.Screens.First(s => s.Announcements.Contains(" <color=blue>Alana</color>End<color=red>" + Player + "</color>"));
+        Assert.True(end.Index > streak.Index && end.Index >= playerDown.Index);
+        Assert.DoesNotContain(f.Screens, s => s.Sounds.Contains("E4K"));
 
         // The top five are the five best scores, and the player's rank follows its score.
         foreach (Played m in new[] { a, f })
@@ -321,36 +334,12 @@ public class ContactTests
             }
     }
 
-    /// <summary>The long run for streaks, in a class of its own so that xunit runs it beside the
-    /// others.</summary>
-    public class Streaks
-    {
-        [Fact]
-        public void AStreakOfThreeIsAnnouncedWithItsSoundAndSoIsItsEnd()
-        {
-            // Seed 5, the player circling: Flowers kills Castor (177.6 s), Brian (225.9 s) and
-            // then the player (239.2 s), its third kill in a row; Baslilon kills Flowers half a
-            // second later, which ends the streak. Streaks with the player in them are rare (the
-            // only one in 18 seeds of five-minute runs like this), so this run is long (~40 s).
-            Played h = Played.Play(Start + "\nhold LeftArrow\nwait 238.5\n" + Waits(8, 0.5), 5);
-            Screen third = h.Screens.First(s => s.Announcements.Contains(Kill("Flowers", Player)));
-            Assert.Contains("E3K", third.Sounds);
-            Assert.Equal(0, third.Combo);
-            Screen streak = h.Screens.First(s => s.Announcements.Contains("<color=blue>Flowers</color><color=white>BigKillUnusualKill</color>"));
-            Assert.True(streak.Index > third.Index);
-            Screen flowersDown = h.Screens.First(s => s.Index > third.Index && s.Plate("Flowers").Fill <= 0);
-            Screen end = h.Screens.First(s => s.Announcements.Contains(" <color=blue>" + Player + "</color>End<color=red>Flowers</color>"));
-            Assert.True(end.Index > streak.Index && end.Index > flowersDown.Index);
-            Assert.DoesNotContain(h.Screens, s => s.Sounds.Contains("E4K"));
-        }
-    }
-
     // ---------------------------------------------------------------- job 6: results
 
     [Fact]
     public void ResultsShowTheGoldEarnedAndLeadBackOrIntoANewMatch()
     {
-        Played a = Seed5Squares.Value;
+        Played a = Seed95Squares.Value;
 
         // The third death: the results, with the victory sound and no life icon left.
         Screen opened = a.Screens.First(s => s.Settlement.Count > 0);
@@ -386,6 +375,8 @@ public class ContactTests
         Assert.Equal(0, again.Combo);
         Assert.Equal(5, again.Count);
         Assert.Equal(12, again.Planes);
+        // The match clock starts again from 5:00.
+        Assert.Contains("UIGame/time: 4:59", again.Lines);
         Assert.InRange(Distance(again.Camera.Value, later.Camera.Value), 19, 21);
     }
 
@@ -394,11 +385,11 @@ public class ContactTests
     [Fact]
     public void ComputerPlanesTurnBackAtTheEdgesAndSpeedOffWhenWeak()
     {
-        Screen[] s = Played.Play(Start + "\nhold LeftArrow\n" + Waits(60, 0.5), 2).InMatch().ToArray();
+        Screen[] s = Played.Play(Start + "\nhold LeftArrow\n" + Waits(120, 0.5), 4).InMatch().ToArray();
         Func<(double x, double y), (double x, double y), double> step = (p, q) => Math.Sqrt((p.x - q.x) * (p.x - q.x) + (p.y - q.y) * (p.y - q.y));
         Func<(double x, double y), bool> inBand = p => Math.Abs(p.y) > 128 || Math.Abs(p.x) > 240;
         Func<(double x, double y), bool> inside = p => Math.Abs(p.y) < 118 && Math.Abs(p.x) < 230;
-        bool turnedBack = false, spedOff = false;
+        bool turnedBack = false, spedOff = false, rammed = false;
         for (int i = 1; i + 10 < s.Length; i++)
             foreach (string name in s[i].Others.Keys)
             {
@@ -412,9 +403,13 @@ public class ContactTests
                 Plate before = s[i - 1].Plates.FirstOrDefault(p => p.Name == name), after = s[i].Plates.FirstOrDefault(p => p.Name == name);
                 if (before != null && after != null && after.Fill < before.Fill && after.Fill > 0 && after.Fill < 0.33)
                     spedOff |= step(s[i].Others[name], s[i + 1].Others[name]) > 20 && step(s[i + 1].Others[name], s[i + 2].Others[name]) > 20;
+                // At half its maximum or more, 2.5 times its speed: a ramming run at a weak target.
+                if (after != null && after.Fill >= 0.5)
+                    rammed |= new[] { step(s[i].Others[name], s[i + 1].Others[name]), step(s[i + 1].Others[name], s[i + 2].Others[name]) }.All(d => d > 20 && d < 30);
             }
         Assert.True(turnedBack);
         Assert.True(spedOff);
+        Assert.True(rammed);
     }
 
     // ---------------------------------------------------------------- reading the screens

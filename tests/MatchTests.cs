@@ -175,7 +175,7 @@ public class MatchTests
         // target on whole seconds too. Blocks 2/3 are the frames before and at 4 s, 5/6 at 5 s,
         // 8/9 at 6 s, 11/12 at 7 s.
         string output = Game.Run(Start + ";wait 3.92;wait 0.02;wait 0.96;wait 0.02;wait 0.02;wait 0.96;wait 0.02;wait 0.02;"
-            + "wait 0.96;wait 0.02;wait 0.02", null, "--seed 37");
+            + "wait 0.96;wait 0.02;wait 0.02", null, "--seed 15");
         int Fired(int block) => Count(S(output, block), "shots") - Count(S(output, block - 1), "shots");
         // At 4 s and again at 7 s more shots than the twelve bullets: computer planes fire missiles and
         // a scattering missile (the player fires none).
@@ -260,5 +260,19 @@ public class MatchTests
         Assert.Empty(Icons(alone));
         // The player's plane flies on.
         Assert.Equal(20f, Moved(alone, S(output, 4)), 1);
+
+        // Button2 alone, then circling: a bullet ends after its 45 units in any direction, so once
+        // the others' shots are gone (1 s) one at most is in flight; the pickups then rank the
+        // player alone, with no error.
+        string error;
+        output = Game.Run(Start + ";tap UIGame/Button2;hold LeftArrow" + string.Concat(Enumerable.Repeat(";wait 0.1", 30))
+            + ";release LeftArrow" + string.Concat(Enumerable.Repeat(";wait 0.5", 10)), null, "--seed 18", out error);
+        for (int block = 10; block <= 33; block++)
+            Assert.True(Count(S(output, block), "shots") <= 1);
+        string[] end = Game.Last(output);
+        Assert.Equal("Curtain", Value(end, "UIGame/ranking/name0"));
+        Assert.Equal(Value(end, "UIGame/ranking/myName/exp"), Value(end, "UIGame/ranking/name0/exp"));
+        Assert.DoesNotContain(end, l => l.StartsWith("UIGame/ranking/name1"));
+        Assert.DoesNotContain("Exception", error);
     }
 }

@@ -245,8 +245,8 @@ public class RuleTests
         // Positions 0..3: back from 1 and 0, forward from 2 and 3, reset to 2, unknown type 3.
         Assert.Equal((0, 3, 3, 0), (ui.PosCalculate(3, 1, 2, 1), ui.PosCalculate(3, 1, 2, 0), ui.PosCalculate(3, 2, 2, 2), ui.PosCalculate(3, 2, 2, 3)));
         Assert.Equal((2, 0), (ui.PosCalculate(3, 0, 2, 1), ui.PosCalculate(3, 3, 2, 1)));
-        // PosCalculate1: types 3 and 4 step forward like type 2.
-        Assert.Equal((2, 0), (ui.PosCalculate1(5, 3, 0, 1), ui.PosCalculate1(5, 4, 0, 5)));
+        // PosCalculate1: type 3 steps forward like type 2, type 4 back like type 1.
+        Assert.Equal((2, 4), (ui.PosCalculate1(5, 3, 0, 1), ui.PosCalculate1(5, 4, 0, 5)));
     }
 
     [Fact]

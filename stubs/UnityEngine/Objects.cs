@@ -99,8 +99,8 @@ namespace UnityEngine
         {
             bool was = activeInHierarchy;
             m_active = value;
-            if (!was && activeInHierarchy && !isAsset)
-                Scene.EnableTree(this);
+            if (was != activeInHierarchy && !isAsset)
+                Scene.EnableTree(this, was ? "OnDisable" : "OnEnable");
         }
 
         public T GetComponent<T>() where T : class
@@ -183,6 +183,12 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
             Scene.invokes.Add(new Scene.Invocation { target = this, method = methodName, due = Time.time + time, rate = repeatRate });
+        }
+
+        /// <summary>Drops the pending calls of the named method.</summary>
+        public void CancelInvoke(string methodName)
+        {
+            Scene.invokes.RemoveAll(i => i.target == this && i.method == methodName);
         }
     }
 

@@ -75,21 +75,22 @@ namespace UnityEngine
                 colliders.Add(col);
         }
 
-        internal static void Enable(Component c)
+        internal static void Enable(Component c, string message = "OnEnable")
         {
             MonoBehaviour mb = c as MonoBehaviour;
             if (mb != null && mb.enabled)
-                Send(mb, "OnEnable");
+                Send(mb, message);
         }
 
-        internal static void EnableTree(GameObject go)
+        /// <summary>OnEnable (or OnDisable) to the tree's components whose objects are set active.</summary>
+        internal static void EnableTree(GameObject go, string message = "OnEnable")
         {
-            if (!go.activeInHierarchy)
+            if (!go.activeSelf)
                 return;
             foreach (Component c in go.components.ToArray())
-                Enable(c);
+                Enable(c, message);
             foreach (Transform t in go.transform.children.ToArray())
-                EnableTree(t.gameObject);
+                EnableTree(t.gameObject, message);
         }
 
         static IEnumerable<GameObject> Tree(GameObject go)
@@ -278,7 +279,7 @@ namespace UnityEngine
             due.Sort((a, b) => a.due.CompareTo(b.due));
             foreach (Invocation inv in due)
             {
-                if (inv.target.destroyed)
+                if (inv.target.destroyed || !invokes.Contains(inv))
                 {
                     invokes.Remove(inv);
                     continue;
