@@ -315,6 +315,10 @@ public class ContactTests
         Screen end = f.Screens.First(s => s.Announcements.Contains(" <color=blue>Alana</color>End<color=red>" + Player + "</color>"));
         Assert.True(end.Index > streak.Index && end.Index >= playerDown.Index);
         Assert.DoesNotContain(f.Screens, s => s.Sounds.Contains("E4K"));
+        // Button2 after the streak, then straight on to the top edge: the last victim is gone, so
+        // the end says the streak was ended by accident.
+        Played cleared = Played.Play(Square(7) + "tap UIGame/Button2\nstick 0\n" + Waits(15, 0.5), 28);
+        Assert.Contains(cleared.Screens, s => s.Announcements.Contains("<color=blue>" + Player + "</color>意外被终结"));
 
         // The top five are the five best scores, and the player's rank follows its score.
         foreach (Played m in new[] { a, f })
