@@ -942,12 +942,12 @@ public class CPlayer : MonoBehaviour
     // Slow down
     void SlowDown()
     {
-        slowDown = 1;
+        slowDown = 0.5f;
     }
     // Cancellation of deceleration
     void CancelSlowDown()
     {
-        slowDown = 0.5f;
+        slowDown = 1;
     }
 
     void OnSlowSpeed()
@@ -967,14 +967,14 @@ public class CPlayer : MonoBehaviour
         CancelInvoke("OnSlowSpeed");
         Invoke("OnSlowSpeed", 3);
 
-        CancelSlowDown();
+        SlowDown();
         PlayEffect("effect/Gandian", effectPos);
     }
 
     void DownSlowSpeed()
     {
         isSlow = false;
-        SlowDown();
+        CancelSlowDown();
     }
     /// <summary>
     /// Percent of fired skills that hit, truncated. For example, 3 hits out of 4 shots gives 75. It
