@@ -683,8 +683,8 @@ public class CPlayer : MonoBehaviour
             return;
         }
 
-        CPlayer Hero = Main.scenarioManage.GetPlayerData(cskill.nOid);
-        if (null == Hero)
+        CPlayer attacker = Main.scenarioManage.GetPlayerData(cskill.nOid);
+        if (null == attacker)
         {
             return;
         }
@@ -698,7 +698,7 @@ public class CPlayer : MonoBehaviour
         }
         else
         {
-             num = Hero.statAttribute.GetAttribute(type);
+             num = attacker.statAttribute.GetAttribute(type);
         }
 
         statAttribute.ReductionHp(num);
@@ -1121,16 +1121,16 @@ public class CPlayer : MonoBehaviour
             return;
         }
         skillManage.SendSkillOnCD();
-        GameObject Missile = null;
+        GameObject ray = null;
         if (playerType.Equals((int)EPlayer.ESelf))
         {
-            Missile = CUIManage.Instance.GetPreset("bullet/myRay");
+            ray = CUIManage.Instance.GetPreset("bullet/myRay");
         }
         else
         {
-             Missile = CUIManage.Instance.GetPreset("bullet/eRay");
+             ray = CUIManage.Instance.GetPreset("bullet/eRay");
         }
-        CSkill cskill = Missile.GetComponent<CSkill>();
+        CSkill cskill = ray.GetComponent<CSkill>();
 
         // Rays travel 10 slower than this aircraft's missile speed. The computer-controlled
         // version below uses 15 slower.
@@ -1210,9 +1210,9 @@ public class CPlayer : MonoBehaviour
         }
         skillManage.SendSkillOnCD();
         //Create Ray
-        GameObject Missile = CUIManage.Instance.GetPreset("bullet/eRay");
+        GameObject ray = CUIManage.Instance.GetPreset("bullet/eRay");
 
-        CSkill cskill = Missile.GetComponent<CSkill>();
+        CSkill cskill = ray.GetComponent<CSkill>();
 
         // Create a ray
         cskill.InitAI(tran, pos, m_oid, statAttribute.GetAttribute(EAttribute.EMissileSpeed)-15, 80, type);

@@ -17,7 +17,7 @@ public class CUIGame : MainUI
     private Animator[] announcementAnList = new Animator[2]; 
     private Text[] announcementList = new Text[2];
     private List<string> informationList = new List<string>();
-    private bool announcementShowShow = true;
+    private bool announcementShow = true;
     private int announcementNum;
     private float announcementTime;
     // 升级提示
@@ -273,12 +273,12 @@ public class CUIGame : MainUI
         }
         // Each message is displayed on the first frame it reaches the head of the queue, then
         // counted down on later frames.
-        if (announcementShowShow)
+        if (announcementShow)
         {
             announcementList[announcementNum].text = informationList[0];
             announcementAnList[announcementNum].Play("announcement");
             announcementTime = 2.5f;
-            announcementShowShow = false;
+            announcementShow = false;
         }
         else
         {
@@ -289,7 +289,7 @@ public class CUIGame : MainUI
                 // The message is removed from the queue only after its time runs out, so messages
                 // added meanwhile wait their turn.
                 informationList.RemoveAt(0);
-                announcementShowShow = true;
+                announcementShow = true;
                 if(announcementNum.Equals(0))
                 {
                     announcementNum = 1;
@@ -513,10 +513,10 @@ public class CUIGame : MainUI
     {
         foreach (var item in Main.scenarioManage.mapPlayer)
         {
-            CPlayer CPlayer = item.Value;
-            HangData data = AddHang(CPlayer.m_oid);
-            data.name.text = CPlayer.m_name;
-            this.dicHang.Add(CPlayer.m_oid, data);
+            CPlayer player = item.Value;
+            HangData data = AddHang(player.m_oid);
+            data.name.text = player.m_name;
+            this.dicHang.Add(player.m_oid, data);
         }
     }
     /// <summary>

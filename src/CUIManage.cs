@@ -268,16 +268,16 @@ public class CUIManage
     public GameObject GetPreset(string path)
     {
         GameObject go;
-        GameObject pSprite = Resources.Load(path, typeof(GameObject)) as GameObject;
-        if (pSprite == null)
+        GameObject pPrefab = Resources.Load(path, typeof(GameObject)) as GameObject;
+        if (pPrefab == null)
         {
             Debug.LogError("没有找到当前资源路径UI预制体" + path);
             return null;
         }
         // Unlike GetPic, every call makes a new instance with no caching, so the caller owns the
         // returned object.
-        go = GameObject.Instantiate(pSprite);
-        go.name = pSprite.name;
+        go = GameObject.Instantiate(pPrefab);
+        go.name = pPrefab.name;
         GameObject.DontDestroyOnLoad(go);
         return go;
     }

@@ -106,14 +106,14 @@ internal class LocalDataManage{
 	public void BreakPlaneLvStr(string str){
 		string[] strs = str.Split (';');
 		for (int i = 0; i < strs.Length; i++) {
-			AddNameData (strs[i]);
+			AddPlaneLvData (strs[i]);
 		}
 	}
 	/// <summary>
 	/// Each record needs seven fields:
 	/// planeId,life,speed,turn,bulletAttack,missileAttack,missileSpeed.
 	/// </summary>
-	private void AddNameData(string str){
+	private void AddPlaneLvData(string str){
 		string[] strs = str.Split (',');
 		PlandCurLv plandLv = Hero.Instance.AddPlandCurLv (int.Parse(strs [0]));
 		plandLv.SetAttribute (EAttribute.ELife,int.Parse(strs[1]));
