@@ -49,7 +49,7 @@ public class CSmallMap : MonoBehaviour
         Image image = smallMapData.smallPlane.GetComponent<Image>();
         // Only playerType 1 gets the "ui/Lv" sprite; every other type keeps the prefab's own
         // sprite.
-        if (playerdata.playerType.Equals(1))
+        if (playerdata.playerType.Equals((int)EPlayer.ESelf))
         {
             image.sprite = CUIManage.Instance.GetPic("ui/Lv");
         }

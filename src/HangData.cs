@@ -44,7 +44,7 @@ public class HangData : MonoBehaviour {
         lifeList[2] = obj3;
 
         // Only playerType 1 shows life icons at start. Other players keep the prefab's state.
-        if (data.playerType.Equals(1))
+        if (data.playerType.Equals((int)EPlayer.ESelf))
         {
             lifeList[0].SetActive(true);
             lifeList[1].SetActive(true);

@@ -97,14 +97,14 @@ public class ScenarioManage : MonoBehaviour
         // The hero is loaded first, so its oid takes count 1 and it is registered before the 11
         // enemies.
         ReadData.Instance.ClerUseNameAdditionMainName(Hero.Instance.name);
-        LoadPlane(Hero.Instance.curPlandCurLv.data.planeId, 1);
+        LoadPlane(Hero.Instance.curPlandCurLv.data.planeId, (int)EPlayer.ESelf);
 
         // Enemy plane ids are drawn from 1 to 5, because the int overload of Random.Range excludes
         // its upper bound.
         for (int i = 0; i < 11; i++)   //加载11条随机敌机
         {
             int planeId = UnityEngine.Random.Range(1, 6);  //随机出现敌机id 1-5
-            LoadPlane(planeId, 2);
+            LoadPlane(planeId, (int)EPlayer.EOther);
         }
         
         LoadAllExp();
@@ -142,7 +142,7 @@ public class ScenarioManage : MonoBehaviour
         // Type 1 is the hero. It is wired to the camera, Main.mainPlayer and the scene's
         // "pran/instructions" and "tagPos" objects, which must exist or Find returns null.
         // plandData is replaced by the hero's own level data.
-        if (type.Equals(1))
+        if (type.Equals((int)EPlayer.ESelf))
         {
             
             Hero.Instance.oid = oid;

@@ -164,7 +164,7 @@ public class StatAttribute
         {
             // Only playerType 1 gets the experience bar refreshed. The rankings refresh for every
             // player.
-            if (playerType.Equals(1))
+            if (playerType.Equals((int)EPlayer.ESelf))
             {
                 Main.uiGame.RefreshExp();
             }
@@ -192,7 +192,7 @@ public class StatAttribute
         {
             curExp = num;
         }
-        if (Main.uiGame != null && playerType.Equals(1))
+        if (Main.uiGame != null && playerType.Equals((int)EPlayer.ESelf))
         {
             Main.uiGame.RefreshLv();
             Main.uiGame.RefreshExp();
@@ -214,7 +214,7 @@ public class StatAttribute
         RefreshModelsSize();
         SetChance();
 
-        if(Main.uiGame != null && playerType.Equals(1))
+        if(Main.uiGame != null && playerType.Equals((int)EPlayer.ESelf))
         {
             Main.uiGame.RefreshLv();
             Main.uiGame.LvPrompt();
