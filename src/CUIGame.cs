@@ -493,7 +493,7 @@ public class CUIGame : MainUI
             int cur = Main.mainPlayer.statAttribute.GetCurExp();
             // Float division gives the fill fraction; integer division would always give 0 below
             // the maximum.
-            float result = (float)cur / (float)max;
+            float result = (float)cur / max;
             exp.fillAmount = result;
         }
     }

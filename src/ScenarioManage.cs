@@ -219,17 +219,14 @@ public class ScenarioManage : MonoBehaviour
         // special case sets it to zero.
         privateExpCount = exp / 2;
         publicExpCount = exp / 2;
-        int i = 0;
         while (privateExpCount > 0)
         {
             PrivateExpCount(V3Pos,target);
-            i++;
         }
 
         while (publicExpCount > 0)
         {
             PublicExpCount(V3Pos);
-            i++;
         }
 
     }
@@ -241,7 +238,6 @@ public class ScenarioManage : MonoBehaviour
     private void PrivateExpCount(Vector3 posTrant, CPlayer target)
     {
         int type = UnityEngine.Random.Range(1, 4);
-        int count = 0;
 
         int expValue = 0;
         switch(type)
@@ -256,8 +252,6 @@ public class ScenarioManage : MonoBehaviour
                 expValue = 10;
                 break;
         }
-        // count is computed but never read.
-        count = privateExpCount / expValue;
         // A remainder of 20 becomes two type-3 cups instead of one random cup. These checks run
         // before the subtraction, so only the exact values 20, 15 and 5 are caught.
         if (privateExpCount == 20)
@@ -292,7 +286,6 @@ public class ScenarioManage : MonoBehaviour
     private void PublicExpCount(Vector3 posTrant)
     {
         int type = UnityEngine.Random.Range(1, 4);
-        int count = 0;
 
         int expValue = 0;
         switch (type)
@@ -309,7 +302,6 @@ public class ScenarioManage : MonoBehaviour
                 expValue = 10;
                 break;
         }
-        count = publicExpCount / expValue;
         if (publicExpCount == 20)
         {
             this.LoadDropExpData(3, null, posTrant);
