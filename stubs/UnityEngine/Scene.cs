@@ -82,15 +82,14 @@ namespace UnityEngine
                 Send(mb, message);
         }
 
-        /// <summary>OnEnable (or OnDisable) to the tree's components whose objects are set active.</summary>
+        /// <summary>OnEnable (or OnDisable) to the components of go and of the objects below it that are set active.</summary>
         internal static void EnableTree(GameObject go, string message = "OnEnable")
         {
-            if (!go.activeSelf)
-                return;
             foreach (Component c in go.components.ToArray())
                 Enable(c, message);
             foreach (Transform t in go.transform.children.ToArray())
-                EnableTree(t.gameObject, message);
+                if (t.gameObject.activeSelf)
+                    EnableTree(t.gameObject, message);
         }
 
         static IEnumerable<GameObject> Tree(GameObject go)
@@ -121,7 +120,8 @@ namespace UnityEngine
                 foreach (Component c in go.components)
                     Register(c);
             }
-            EnableTree(root);
+            if (root.activeSelf)
+                EnableTree(root);
             return root;
         }
 
