@@ -210,8 +210,11 @@ static class Program
             Console.WriteLine("camera: " + c.x.ToString("0.0") + ", " + c.y.ToString("0.0"));
             Console.WriteLine("heading: " + Math.Round(global::Main.mainPlayer.transform.eulerAngles.z) % 360);
             int planes = 0, pickups = 0;
+            List<string> whirlpools = new List<string>();
             foreach (GameObject go in EngineHost.roots)
             {
+                if (go.GetComponent<CWhirlpool>() != null)
+                    whirlpools.Add(go.transform.position.x.ToString("0") + "," + go.transform.position.y.ToString("0") + " turned " + Math.Round(go.transform.Find("Xuanwo").eulerAngles.z));
                 CPlayer plane = go.GetComponent<CPlayer>();
                 if (plane == null)
                     continue;
@@ -223,10 +226,6 @@ static class Program
                 if (drop != null && Math.Abs(drop.transform.position.x) < 1000)
                     pickups++;
             Console.WriteLine("planes: " + planes + ", pickups: " + pickups + ", shots: " + GameObject.Find("skill").transform.childCount);
-            List<string> whirlpools = new List<string>();
-            foreach (GameObject go in EngineHost.roots)
-                if (go.GetComponent<CWhirlpool>() != null)
-                    whirlpools.Add(go.transform.position.x.ToString("0") + "," + go.transform.position.y.ToString("0") + " turned " + Math.Round(go.transform.Find("Xuanwo").eulerAngles.z));
             Console.WriteLine("whirlpools: " + string.Join("; ", whirlpools));
         }
         Console.Out.Flush();
